@@ -1,0 +1,42 @@
+using UnityEngine;
+
+[RequireComponent(typeof(AlralioTextList))]
+class AlralioLogUIText : MonoBehaviour{
+
+    public bool showLog;
+
+    void OnEnable (){
+        Application.logMessageReceived += HandleLog;
+    }
+
+    void OnDisable() {
+        Application.logMessageReceived -= HandleLog;
+    }
+
+    void HandleLog(string message, string stackTrace, LogType type) {
+        if(type == LogType.Error){
+            LogMsg(message, Color.red);
+        }else if(type == LogType.Warning){
+            LogMsg(message, Color.yellow);
+        }else if(type == LogType.Exception){
+            LogMsg(message, Color.red);
+        }else if(type == LogType.Log){
+            if(showLog){
+                LogMsg(message, Color.white);
+            }
+        }
+    }
+
+	public void LogMsg(string msg, Color color){
+		GetComponent<AlralioTextList>().Add(msg, color);
+	}
+
+    public void LogMsg(string msg){
+        GetComponent<AlralioTextList>().Add(msg, Color.red);
+    }
+
+	void Update(){
+		UnityEngine.UI.Text text = GetComponent<UnityEngine.UI.Text>();
+		text.text = GetComponent<AlralioTextList>().ToRichText();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+public class AlralioFontLocalizeStyle:MonoBehaviour
+{
+    public string langName;
+    public Font[] font;
+    public int[] fontSizeAdjust;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class DialogShowContiditon : MonoBehaviour {
+
+    public abstract bool IsShow();
+}

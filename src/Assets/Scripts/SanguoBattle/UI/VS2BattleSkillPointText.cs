@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+class VS2BattleSkillPointText : MonoBehaviour
+{
+	private bool start;
+
+	private void Update()
+	{
+		if (VS2BattleMain.instance.player0Building != null)
+		{
+			GetComponent<Text>().text = VS2BattleMain.instance.player0Building.skillPoint.ToString();
+		}
+	}
+}

@@ -1,0 +1,5 @@
+public class AlralioShareInitParams
+{
+    public ShareResultDelegate onShareSucc; 
+    public ShareResultDelegate onShareFail;
+}

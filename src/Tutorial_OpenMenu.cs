@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Tutorial_OpenMenu : MonoBehaviour
+{
+	public VSWorldMapMenuPanel panel;
+
+	void OnEnable()
+	{
+		this.panel.OnClickMenuShow();
+	}
+}

@@ -1,0 +1,60 @@
+using System.Xml;
+using UnityEngine;
+
+public class SkillBaseBigBomb : BaseSkill
+{
+    public float hpRecoverPercent;
+    public float radius;
+    int attackCount;
+    
+	AttackInfo attackInfo = new AttackInfo();
+
+    string flyerTypeName = "BigAOEMissile";
+
+    protected override void OnEndCast()
+    {
+    }
+
+    protected override void OnStartCast()
+    {
+        _CreateMissiles();
+    }
+
+    
+    private void _CreateMissiles()
+    {
+        Vector3 pos = Vector3.zero;
+        pos.x = VSConst.battleVSmoveChannelPosX[castChannel];
+        if (isPlayer0)
+        {
+            pos.y = -VSConst.battleVSBasePosY -400f;
+        }
+        else
+        {
+            pos.y = VSConst.battleVSBasePosY+400f;
+        }
+
+        Vector3 dir = new Vector3(0, isPlayer0 ? 1 : -1, 0);
+
+		FlyerManager.CreateBullet(flyerTypeName, dir, pos, unit, attackInfo);
+    }
+    protected override void OnInit(XmlElement skillNode, XmlElement skillBaseAttrNode, XmlElement skillLevelUpAddNode, XmlElement skillStarUpAddNode)
+    {
+        mode = SkillMode.TriggerCast;
+        castType = VSUtils.ReadAttrEnum<CastType>(skillNode, "castType", CastType.Channel);
+
+        int star = this.part.star;
+
+        attackInfo.LoadFromNode(skillBaseAttrNode, skillLevelUpAddNode, skillStarUpAddNode, DamageType.Normal, this.part.level, star);
+
+        attackInfo.missileType = MissileType.Normal;
+        attackInfo.hitEffect = VSUtils.ReadAttrStr(skillBaseAttrNode, "hitEffect", string.Empty);
+
+
+        attackCount = VSUtils.ReadAttrInt(skillBaseAttrNode, "count", 0) + VSUtils.ReadAttrInt(skillStarUpAddNode, "count", 0) * star;
+        castRadius = VSUtils.ReadAttrInt(skillBaseAttrNode, "radius", 0);
+        flyerTypeName = VSUtils.ReadAttrStr(skillBaseAttrNode, "bullet", flyerTypeName);
+        skillPoint = VSUtils.ReadAttrInt(skillBaseAttrNode, "skillPoint", 0);
+        attackInfo.igornSpecial = true;
+    }
+}

@@ -1,0 +1,56 @@
+using UnityEngine;
+
+public class VSWorldMapHoleHelper : MonoBehaviour {
+    bool rotateDir = false;
+    float rotateSpeed = 5f;
+    public GameObject core;
+    public GameObject halo;
+    float coreAlpha;
+    float haloAlpha;
+    float coreScale;
+    float haloScale;
+
+    void Awake()
+    {
+         Color c =  core.GetComponent<SpriteRenderer>().color;
+         coreAlpha = c.a;
+
+         c =  halo.GetComponent<SpriteRenderer>().color;
+         haloAlpha = c.a;
+
+         coreScale = core.transform.localScale.x;
+         haloScale = halo.transform.localScale.x;
+    }
+
+    void Update()
+    {
+        if(rotateDir)
+        {
+            core.transform.Rotate(new Vector3(0, 0, rotateSpeed * Time.deltaTime));
+        }
+        else
+        {
+            core.transform.Rotate(new Vector3(0, 0, -rotateSpeed * Time.deltaTime));
+        }
+
+
+        {
+            Color c = core.GetComponent<SpriteRenderer>().color;
+            float a = 0.5f + 0.5f * Mathf.PingPong(Time.time, 2f) / 2f;
+            float s = 1f + 0.05f * Mathf.PingPong(Time.time + 2f, 2f) / 2f;
+			c.a = coreAlpha * a;
+            core.GetComponent<SpriteRenderer>().color = c;
+            core.transform.localScale = new Vector3(coreScale * s , coreScale * s, 1f);
+        }
+
+        {
+            Color c = halo.GetComponent<SpriteRenderer>().color;
+            float a = 0.5f + 0.5f * Mathf.PingPong(Time.time + 2f, 2f) / 2f;
+            float s = 1f + 0.1f * Mathf.PingPong(Time.time, 2f) / 2f;
+            c.a = haloAlpha * a;
+            halo.GetComponent<SpriteRenderer>().color = c;
+            halo.transform.localScale = new Vector3(haloScale * s , haloScale * s, 1f);
+
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class VSWorldMapHomeHelper : MonoBehaviour, IPointerDownHandler 
+{
+    public void OnPointerDown(PointerEventData data)
+    {
+        VSAudioPlayer.PlayOneShot(VSAudio.UIError);
+        AlralioPopupFixWindow.ShowMsg(AlralioLocalization.GetScene("HomeDescOnClick"), data.position);
+    }
+}
