@@ -99,6 +99,8 @@ public static class Scenes
 	static readonly Dictionary<string, Action<GameObject>> Parts = new Dictionary<string, Action<GameObject>>
 	{
 		{ "VSWorldMap", WorldMap },
+		{ "VSMissionPrepareMain", MissionPrepare },
+		{ "VSBattleMain", OlderBattle },
 	};
 
 	public static void Load(string name)
@@ -195,6 +197,53 @@ public static class Scenes
 		var ship = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("SimpleUnit/Human_Fighter"), main.transform);
 		ship.name = "Human_Fighter";
 		wm.playerUnitHelper = ship.AddComponent<VSWorldMapPlayerUnitHelper>();
+	}
+
+	// The older mission preparation (nothing loads it by name, so it comes after the build's first scene, which has loaded
+	// the data and the fonts that this scene's code does not load): the fleet panel's unit slots, three of the player's and
+	// three of the mission's enemies (with the CanvasGroup that a drag switches), the five stars of their items, the unit
+	// info's four points and five stars, the popup window of the description icons, and the battle info box's enemy units.
+	static void MissionPrepare(GameObject main)
+	{
+		Common.Init();
+		AlralioFontLocalizeMgr.Init();
+		var prepare = main.GetComponent<VSMissionPrepareMain>();
+		foreach (var slot in Row<VSUnitSlot>(prepare.panelFleetInfo, "slotUnits0", 3, typeof(CanvasGroup)).Concat(Row<VSUnitSlot>(prepare.panelFleetInfo, "slotUnits1", 3, typeof(CanvasGroup))))
+			Row<Image>(slot.slotItem, "imageStars", 5);
+		Row<Image>(prepare.uiUnitSelect.panelUnitInfo, "imagePoints", 4);
+		Row<Image>(prepare.uiUnitSelect.panelUnitInfo, "imageStars", 5);
+		Create(new[] { typeof(VSMainMenu).Assembly.GetType("AlralioPopupFixWidthWindow") }).transform.SetParent(GameObject.Find("Canvas").transform);
+		var info = Resources.Load<GameObject>("GUI/MessageBox/MessageBoxBattleInfo").GetComponent<VSMsgBoxBattleInfo>();
+		info.unitIcons = Enumerable.Range(0, 3).Select(i => info.transform.Find("Panel/Panel/PanelFleet/Unit" + i).GetComponent<VSCommonUnitIcon>()).ToArray();
+	}
+
+	// The older VS battle: the build panel's unit buttons, one for each unit in use, with four points (the most a unit costs);
+	// the kinds of its four buttons; the five way buttons of each side, the player's pressed to pick the way to build on.
+	static void OlderBattle(GameObject main)
+	{
+		var ui = main.GetComponent<VSBattleMain>().ui;
+		var panel = ui.buildPanlePlayer0;
+		foreach (var button in Row<VSBattleUnitButton>(panel, "btnUnit", 3, typeof(Image), typeof(Button))) Row<Image>(button, "imagePoints", 4);
+		panel.btnPointDec.buttonType = VSBattleBuildButton.Type.PointDec;
+		panel.btnCancel.buttonType = VSBattleBuildButton.Type.Cancel;
+		panel.btnOtherCancel.buttonType = VSBattleBuildButton.Type.CancelOther;
+		Row<VSBattleWayButton>(ui, "buttonPlayer0Ways", 5, typeof(Button));
+		Row<VSBattleWayButton>(ui, "buttonEnemy1Ways", 5);
+	}
+
+	// an array field of a scene's script filled with that many children, each carrying the element type after the others given
+	static T[] Row<T>(Component owner, string field, int count, params Type[] others) where T : Component
+	{
+		var array = new T[count];
+		for (int i = 0; i < count; i++)
+		{
+			var go = new GameObject(field + "_" + i);
+			go.transform.SetParent(owner.transform, false);
+			foreach (var t in others) go.AddComponent(t);
+			array[i] = go.AddComponent<T>();
+		}
+		owner.GetType().GetField(field).SetValue(owner, array);
+		return array;
 	}
 
 	// on a canvas, its text sized by a ContentSizeFitter

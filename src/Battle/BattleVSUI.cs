@@ -18,7 +18,7 @@ class VSBattleUnitButton : MonoBehaviour
 
 	public void InitBuildingSlot(VSPlayerBuilding building, VSBattleBuildPanel panel, int wayId)
 	{
-		imageMask.color = VSUtils.Alpha(VS2BattleMain.instance.player0Color, 0.7f);
+		imageMask.color = VSUtils.Alpha(VSBattleMain.instance.player0Color, 0.7f);
 		this.building = building;
 		this.panel = panel;
 		this.wayId = wayId;
@@ -90,7 +90,7 @@ class VSBattleUnitButton : MonoBehaviour
 
 			if (unitIdx == building.curBuild[panel.curWay])
 			{
-				imageMask.color = VSUtils.Alpha( VS2BattleMain.instance.player0Color, 1.0f);
+				imageMask.color = VSUtils.Alpha( VSBattleMain.instance.player0Color, 1.0f);
 			}
 			else
 			{
@@ -199,7 +199,7 @@ class VSBattleWayButton : MonoBehaviour
 
 		if (building.points[wayId] > 0)
 		{
-			textPoint.color = VS2BattleMain.instance.player0Color;
+			textPoint.color = VSBattleMain.instance.player0Color;
 		}
 		else
 		{
