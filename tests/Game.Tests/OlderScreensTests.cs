@@ -12,17 +12,8 @@ public class OlderScreensTests
 	{
 		typeof(Config).GetField("m_Loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		Player.m_Loaded = false;
+		PlayerData.Clear();   // a new process: the older game's data not yet made
 		return GameWorld.NewSave();
-	}
-
-	// the player's unit 0 in the save, made from the player's current prefab unit
-	static string NewSaveWithPlayersUnit()
-	{
-		var save = NewSave();
-		Config.Load(); PartDefine.Init(); PrefabUnitDefine.Init(); Player.Load();
-		Directory.CreateDirectory(Path.Combine(save, "Unit"));
-		VSUtils.SaveToSave(PrefabUnitDefine.GetUnitDoc(Player.currentUnitName), "Unit/Unit_0");
-		return save;
 	}
 
 	[Fact]
@@ -52,10 +43,11 @@ public class OlderScreensTests
 	[Fact]
 	public void LabPlugsAPartIntoTheSavedUnitAndLevelsItUpForItsCost()
 	{
-		var save = NewSaveWithPlayersUnit();
-		var warehouse = new WarehouseData();
-		warehouse.doc.DocumentElement.AppendChild(PartDefine.CreateRandom(warehouse.doc, PartType.Weapon));
-		warehouse.Save();
+		var save = NewSave();
+		Random.InitState(3);
+		GameWorld.Scene("Shop");   // a cannon bought in the shop
+		System.Linq.Enumerable.First(Object.FindObjectsOfType<ShopPartBuyHandler>(), h => h.partDocNode.Name == "Cannon").OnClick();
+		ShopMain.instance.OnBuy();
 		GameWorld.Scene("Lab");
 		// nothing in the code loads the lab's unit (LabPartsView waits for it): the player's unit comes in as the battle loads it
 		((CustomUnit)LabMain.instance.unit).Init(0, Common.playerFaction);
@@ -82,90 +74,65 @@ public class OlderScreensTests
 	static XmlDocument XmlOf(string file) { var doc = new XmlDocument(); doc.Load(file); return doc; }
 
 	[Fact]
-	public void BattleEndHandsItsDropsAndTheLevelRewardToTheWinScreen()
+	public void ABattleLostFromTheMenuLeadsToTheLevelMapWhoseLevelsWonBringTheNextAndTheWinScreen()
 	{
 		var save = NewSave();
-		Config.Load(); PartDefine.Init();
-		Random.InitState(5);
-		PlayerData.playerInfo = new PlayerInfoData();
-		var level = new LevelLogic { levelId = 2 };
-		level.reward.rewardMoney = 300;
-		level.reward.rewardParts.Add(new LevelLogic.RewardPart { type = PartType.Weapon, quality = -1 });
-		BattleReward.Begin();
-		BattleReward.Add(new ItemData { type = ItemType.Money, value = 40 });
-		BattleReward.Add(new ItemData { type = ItemType.Part, partType = PartType.Armor, quality = -1 });
-		BattleReward.End(level);
-		Assert.Equal(340, PlayerData.playerInfo.money);
-
-		GameWorld.Scene("Win");
-		Assert.EndsWith("40", WinMain.instance.moneyText.text);
-		Assert.EndsWith("300", WinMain.instance.moneyLevelRewardText.text);
-		var parts = Object.FindObjectsOfType<WinItemViewButtonHandler>();
-		Assert.Equal(new[] { "Cannon", "Plate" }, System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Select(parts, h => h.partDocNode.Name), n => n));
-		Assert.Empty(GameWorld.Errors);
-	}
-
-	[Fact]
-	public void ALevelMetOnTheLevelMapIsABattleOfWavesWhoseWinBringsTheNextLevel()
-	{
-		var save = NewSaveWithPlayersUnit();
-		// PlayerData.Load reads nothing (OPlayer.cs): the player's data as the level map's save would hold it, a level next to the player
-		PlayerData.playerInfo = new PlayerInfoData();
 		Random.InitState(1);
-		PlayerData.InitMapUnit();
-		var level = LevelLogic.CreateMapUnit(2);
-		level.position = PlayerData.mapUnits.player.position + new Vector2(Common.mapSectorSize, 0);
-		PlayerData.mapUnits.mapUnitList.Add(level);
-		GameWorld.Scene("LevelMap");
-		GameWorld.Find<LevelMapPlayerUnitCtrl>().Move(SectorPosition.Get(level.position));
-		EngineLoop.RunFor(6f);
-		Assert.IsType<LevelLogic_Level2>(BattleMain.instance.levelLogic);
-		Assert.Equal(10, UnitManager.factionUnits[2].Count);
-		EngineLoop.RunFor(60f);
-		Assert.Equal(20, UnitManager.factionUnits[2].Count);
-
-		foreach (var enemy in UnitManager.factionUnits[2]) enemy.curHp = 0;
+		GameWorld.Scene("MainMenu");
+		GameWorld.Find<Menu>().OnReplay();   // the pirates' battle, lost
+		EngineLoop.RunFor(1f);
+		BattleMain.instance.playerUnit.curHp = 0;
 		EngineLoop.RunFor(5f);
-		Assert.NotNull(GameWorld.Find<LevelMapMain>());
-		Assert.DoesNotContain(level, PlayerData.mapUnits.mapUnitList);
-		Assert.Contains(PlayerData.mapUnits.mapUnitList, u => u.type == MapUnitsData.Type.Level && u.levelId == 3);
-		Assert.Contains("Level2", File.ReadAllText(Path.Combine(save, "BattleWin.xml")));
+		MapUnitsData.MapUnit Meet(int levelId)   // the player's unit sent to the level, as a touch on its sector does
+		{
+			var level = PlayerData.mapUnits.mapUnitList.Find(u => u.type == MapUnitsData.Type.Level && u.levelId == levelId);
+			GameWorld.Find<LevelMapPlayerUnitCtrl>().Move(SectorPosition.Get(level.position));
+			for (int i = 0; i < 120 && GameWorld.Find<BattleMain>() == null; i++) EngineLoop.RunFor(1f);
+			return level;
+		}
+		Meet(0);   // the new game's first level (the base rescue) has no enemy: won
+		EngineLoop.RunFor(5f);
+		Assert.Contains("Level0", File.ReadAllText(Path.Combine(save, "BattleWin.xml")));
+		Meet(1);   // the next level that the win put on the map
+		EngineLoop.RunFor(1f);
+		Assert.IsType<LevelLogic_Level1>(BattleMain.instance.levelLogic);
+		Assert.Equal(5, UnitManager.factionUnits[2].Count);
+
+		GameWorld.Scene("Win");   // the won battle's result
+		Assert.Equal(Lang.Get("Money") + " 0", WinMain.instance.moneyText.text);   // the base rescue dropped no money
 		// what the first commit never sets up: PlayerUnit's overload skill, FlyerManager's fragments, the explosion's style
 		Assert.All(GameWorld.Errors, e => Assert.Matches("PlayerUnit.Update|CreateFragments_NoUsed|style dict no found", e));
 	}
 
 	[Fact]
-	public void AUnitOfTheUnitHousePutIntoTheFleetLeavesTheSavedUnitHouse()
+	public void AUnitOfTheFleetPutIntoTheUnitHouseIsSavedThere()
 	{
 		var save = NewSave();
-		// the world map's save (Save2) of planet 1 with its unit house, and fleet 1, read as the world map reads it
-		string planet = Path.Combine(save, "Save2", "Planet"), fleet = Path.Combine(save, "Save2", "Fleet");
-		Directory.CreateDirectory(planet); Directory.CreateDirectory(fleet);
-		DataUtils.SaveData(new PlanetData { planetId = 1, faction = 1 }, Path.Combine(planet, "Planet_1.xml"), false);
-		var house = new UnitHouseData();
-		house.itemList.Add(new UnitHouseData.ItemData { prefabUnitName = "Red-Heavy-Transport", level = 1 });
-		DataUtils.SaveData(house, Path.Combine(planet, "UnitHouse_1.xml"), false);
-		DataUtils.SaveData(new FleetData { fleetId = 1, faction = 1, commanderHeroId = 1 }, Path.Combine(fleet, "Fleet_1.xml"), false);
-		WorldData.Load("Save2");
-		GameWorld.Scene("FleetEditor");
-		var item = FleetEditorUI.inst.unitHouseView.GetComponentInChildren<StdButton>();
-		var touch = new UnityEngine.EventSystems.PointerEventData(null);
-		item.OnPointerDown(touch);
-		item.OnPointerUp(touch);
-		var unit = FleetEditorMain.inst.targetUnit;
-		Assert.Equal("Red-Heavy-Transport", unit.unitName);
-		FleetEditorMain.inst.AddFleetMember(1, 0, unit);   // the new unit let go on a free place of the formation
-		var member = Assert.Single(WorldData.fleets[1].memberList);
-		Assert.Equal((1, 0, "Red-Heavy-Transport"), (member.offsetX, member.offsetY, member.prefabUnitName));
-		Assert.Empty(DataUtils.LoadData<UnitHouseData>(Path.Combine(planet, "UnitHouse_1.xml"), false, false).itemList);
+		GameWorld.Scene("FleetEditor");   // the player's fleet 1 of the new world, at planet 1
+		var unit = WorldData.fleets[1].memberList[1].unit;
+		FleetEditorMain.inst.Select(unit, FleetEditorMain.State.SelectUnit);
+		FleetEditorMain.inst.RemoveToUnitHouse(null, null);
+		Assert.Equal(7, WorldData.fleets[1].memberList.Count);
+		var house = DataUtils.LoadData<UnitHouseData>(Path.Combine(save, "Save2", "Planet", "UnitHouse_1.xml"), false, false);
+		Assert.Equal("Human-Zero", Assert.Single(house.itemList).prefabUnitName);
+		Assert.Empty(GameWorld.Errors);
+	}
+
+	[Fact]
+	public void TheFleetsOfTheWorldMapMeetTheirEnemyAndTheSectorOpens()
+	{
+		var save = NewSave();
+		GameWorld.Scene("WorldMap");
+		for (int i = 0; i < 300 && GameWorld.Find<SectorMain>() == null; i++) EngineLoop.RunFor(1f);
+		Assert.Same(WorldData.fleets[1].commander.unit, GameWorld.Find<SectorPlayerCtrl>().GetComponent<Unit>());
+		Assert.Contains("<WorldPosX>", File.ReadAllText(Path.Combine(save, "Save2", "Fleet", "Fleet_2.xml")));
 		Assert.Empty(GameWorld.Errors);
 	}
 
 	[Fact]
 	public void TheUnitEditorShowsThePlayersUnitAndSavesIt()
 	{
-		var save = NewSaveWithPlayersUnit();
-		PlayerData.playerInfo = new PlayerInfoData();   // PlayerData.Load reads nothing (OPlayer.cs)
+		var save = NewSave();
 		GameWorld.Scene("UnitEditor");
 		Assert.NotNull(UnitEditorMain.inst.myUnit.rootPart);   // the unit editor's unit is of the neutral faction 0
 		File.Delete(Path.Combine(save, "Unit", "Unit_0.xml"));

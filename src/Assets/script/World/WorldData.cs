@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -36,13 +37,26 @@ public class WorldData
     }
     if (Directory.Exists(savePath + "/Fleet"))
     {
-      foreach (string file in Directory.GetFiles(savePath + "/Fleet", "Fleet_*.xml"))
+      foreach (string file in Directory.GetFiles(savePath + "/Fleet", "Fleet_*.xml").OrderBy(f => f))   // in the order of their ids, as made
       {
         FleetData f = DataUtils.LoadData<FleetData>(file, false, false);
         if (f != null)
         {
           fleets.Add(f.fleetId, f);
         }
+      }
+    }
+    CreateUnits();
+  }
+
+  // the fleets' members as units of the scene that reads them (a member's unit is not saved)
+  public static void CreateUnits()
+  {
+    foreach (FleetData f in fleets.Values)
+    {
+      foreach (FleetData.Member m in f.memberList)
+      {
+        m.unit = m.isCustom ? (Unit)UnitManager.CreateCustomUnit(m.customUnitId, f.faction) : UnitManager.CreatePrefabUnit(m.prefabUnitName, m.level, f.faction);
       }
     }
   }

@@ -1,0 +1,40 @@
+using System.IO;
+using System.Reflection;
+
+// 旧界面的新游戏: nothing in the first commit makes the older screens' data. On a save without it: the player's unit 0
+// from Player's current unit, PlayerData's planets, map units, player info and unit house, and the world of WorldData
+// (those planets, and the fleets of WorldMapMain.RandomCreate). What is saved (unit 0, the world) a later start reads back.
+public class OlderNewGame
+{
+    public const string saveName = "Save2";   // the world map's save (WorldMapMain.Awake)
+
+    public static void Start()
+    {
+        if (PlayerData.playerInfo != null)
+        {
+            return;
+        }
+        if (!VSUtils.IsFileExists("Unit/Unit_0"))
+        {
+            Directory.CreateDirectory(Common.GetSavePath() + "/Unit");
+            VSUtils.SaveToSave(PrefabUnitDefine.GetUnitDoc(Player.currentUnitName), "Unit/Unit_0");
+        }
+        string savePath = Common.GetDataPath() + "/" + saveName;
+        PlayerData.playerInfo = new PlayerInfoData();
+        PlayerData.warehouse = new WarehouseData();
+        PlayerData.RandomPlanets(saveName);
+        PlayerData.unitHouse = UnitHouseData.Load(savePath + "/UnitHouse.xml");
+        PlayerData.InitMapUnit();
+        if (!Directory.Exists(savePath + "/Fleet"))
+        {
+            WorldData.Load(saveName);
+            foreach (PlanetData p in PlayerData.planets.Values)
+            {
+                p.unitHouseData = UnitHouseData.Load(savePath + "/Planet/UnitHouse_" + p.planetId + ".xml");
+                WorldData.planets.Add(p.planetId, p);
+            }
+            typeof(WorldMapMain).GetMethod("RandomCreate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new WorldMapMain(), null);
+            WorldData.Save();
+        }
+    }
+}
