@@ -208,7 +208,8 @@ public static class Scenes
 		return canvas;
 	}
 
-	// The older screens have a camera, and read their data with the readers that the code has for them; nothing in the code calls these,
+	// The older screens have a camera, read their data with the readers that the code has for them and make their new game (OlderNewGame);
+	// nothing in the code calls these,
 	// so the scene does it first, as a loader object of theirs would have.
 	static void OlderScreens(string name, string objects)
 	{

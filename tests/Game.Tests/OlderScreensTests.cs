@@ -100,8 +100,8 @@ public class OlderScreensTests
 
 		GameWorld.Scene("Win");   // the won battle's result
 		Assert.Equal(Lang.Get("Money") + " 0", WinMain.instance.moneyText.text);   // the base rescue dropped no money
-		// what the first commit never sets up: PlayerUnit's overload skill, FlyerManager's fragments, the explosion's style
-		Assert.All(GameWorld.Errors, e => Assert.Matches("PlayerUnit.Update|CreateFragments_NoUsed|style dict no found", e));
+		// what the first commit never sets up: FlyerManager's fragments, the explosion's style
+		Assert.All(GameWorld.Errors, e => Assert.Matches("CreateFragments_NoUsed|style dict no found", e));
 	}
 
 	[Fact]

@@ -96,6 +96,7 @@ public class PlayerUnit : CustomUnit
     {
         m_flyerNodeGO = GameObject.Find("Flyers");
         noDamagedTimer = 0f;
+        m_SkillOverload = (SkillOverload)SkillFactory.Create("Overload", 1, 0, this, null);   // its overload skill, which nothing made
         dodagCounter = 0;
 
         curFluxPersistences[Unit.FLUX_PERSISTENCE_TYPE_ENGINE] = 0;
