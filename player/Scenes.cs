@@ -208,9 +208,8 @@ public static class Scenes
 		return canvas;
 	}
 
-	// The older screens have a camera, read their data with the readers that the code has for them and make their new game (OlderNewGame);
-	// nothing in the code calls these,
-	// so the scene does it first, as a loader object of theirs would have.
+	// The older screens have a camera, read their data with the readers that the code has for them and make their new game
+	// (OlderNewGame); nothing in the code calls these, so the scene does it first, as a loader object of theirs would have.
 	static void OlderScreens(string name, string objects)
 	{
 		Create(new[] { typeof(Camera) }).SetActive(true);
