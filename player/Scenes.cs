@@ -114,7 +114,7 @@ public static class Scenes
 			made.Add(PopupTextWindow());
 		}
 		else if (!Other.TryGetValue(name, out controller)) { Debug.LogError("Scene '" + name + "' is not in the player's scene table"); return; }
-		if (Objects.TryGetValue(name, out var objects)) OlderScreens(name, objects);
+		if (Objects.TryGetValue(name, out var objects)) OlderScreens(objects);
 		if (Found.TryGetValue(name, out var found))
 			foreach (var (path, script) in found)
 			{
@@ -259,13 +259,11 @@ public static class Scenes
 
 	// The older screens have a camera, read their data with the readers that the code has for them and make their new game
 	// (OlderNewGame); nothing in the code calls these, so the scene does it first, as a loader object of theirs would have.
-	static void OlderScreens(string name, string objects)
+	static void OlderScreens(string objects)
 	{
 		Create(new[] { typeof(Camera) }).SetActive(true);
 		Config.Load(); Lang.Init(); PartDefine.Init(); PrefabUnitDefine.Init(); BuffDefine.Init(); LevelDefine.Init(); Level.Load(); Player.Load();
 		Common.Init(); OlderNewGame.Start();
-		if (name == "FleetEditor") WorldData.Load(OlderNewGame.saveName);   // the world map's fleets and planets
-		if (name == "Sector") WorldData.CreateUnits();   // the fleets that met, as units of the sector
 		foreach (var path in objects.Split(' ', StringSplitOptions.RemoveEmptyEntries))
 		{
 			if (path[0] == '-') { ((Behaviour)new GameObject(path.Substring(1)).AddComponent(typeof(Menu).Assembly.GetType(path.Substring(1)))).enabled = false; continue; }

@@ -82,6 +82,7 @@ public class FleetData {
 
 	public void CreateUnit(Vector3 pos, float angle) {
 		foreach (var m in memberList) {
+			m.unit = m.isCustom ? (Unit)UnitManager.CreateCustomUnit(m.customUnitId, faction) : UnitManager.CreatePrefabUnit(m.prefabUnitName, m.level, faction);
 			if (m.offsetX != 0 || m.offsetY != 0) {
 				m.unit.transform.eulerAngles = new Vector3(0, 0, 0);
 				m.unit.transform.position = pos + FleetFormation.OffsetToUnitPosition(m.offsetX, m.offsetY);

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 
 // 旧界面的新游戏: nothing in the first commit makes the older screens' data. On a save without it: the player's unit 0
 // from Player's current unit, PlayerData's planets, map units, player info and unit house, and the world of WorldData
@@ -25,15 +24,15 @@ public class OlderNewGame
         PlayerData.RandomPlanets(saveName);
         PlayerData.unitHouse = UnitHouseData.Load(savePath + "/UnitHouse.xml");
         PlayerData.InitMapUnit();
-        if (!Directory.Exists(savePath + "/Fleet"))
+        WorldData.Load(saveName);
+        if (WorldData.fleets.Count == 0)
         {
-            WorldData.Load(saveName);
             foreach (PlanetData p in PlayerData.planets.Values)
             {
                 p.unitHouseData = UnitHouseData.Load(savePath + "/Planet/UnitHouse_" + p.planetId + ".xml");
                 WorldData.planets.Add(p.planetId, p);
             }
-            typeof(WorldMapMain).GetMethod("RandomCreate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new WorldMapMain(), null);
+            WorldMapMain.RandomCreate();
             WorldData.Save();
         }
     }

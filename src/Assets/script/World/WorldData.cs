@@ -46,19 +46,6 @@ public class WorldData
         }
       }
     }
-    CreateUnits();
-  }
-
-  // the fleets' members as units of the scene that reads them (a member's unit is not saved)
-  public static void CreateUnits()
-  {
-    foreach (FleetData f in fleets.Values)
-    {
-      foreach (FleetData.Member m in f.memberList)
-      {
-        m.unit = m.isCustom ? (Unit)UnitManager.CreateCustomUnit(m.customUnitId, f.faction) : UnitManager.CreatePrefabUnit(m.prefabUnitName, m.level, f.faction);
-      }
-    }
   }
 
   public static void Save()

@@ -11,7 +11,7 @@ public class WorldMapMain : MonoBehaviour {
 
   Vector3 m_LastMousePos;
 
-  void RandomCreate()
+  public static void RandomCreate()
   {
     for (ulong fi = 1; fi <= 3; fi++) {
       FleetData fleet = new FleetData();
@@ -52,6 +52,7 @@ public class WorldMapMain : MonoBehaviour {
     foreach (FleetData fd in WorldData.fleets.Values)
     {
         FleetData.Member me = fd.commander;
+        fd.CreateUnit(fd.worldPosition, fd.worldAngle);   // the members' units, which the fleet's control moves
         fd.CreateFleetCtrl();
         //如果是玩家
         if (fd.commanderHeroId == GobalVar.playerHeroId)
