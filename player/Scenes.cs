@@ -16,7 +16,8 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-	static readonly Type[][] VSScene = { new[] { typeof(EventSystem) }, new[] { typeof(Camera), typeof(PostProcessingBehaviour), typeof(tk2dCamera) }, new[] { typeof(Image), typeof(ModalDialogCtrl) }, new[] { typeof(VSLoadingPanel) } };
+	static readonly Type[][] VSScene = { new[] { typeof(EventSystem) }, new[] { typeof(Camera), typeof(PostProcessingBehaviour), typeof(tk2dCamera) }, new[] { typeof(Image), typeof(ModalDialogCtrl) }, new[] { typeof(VSLoadingPanel) },
+		new[] { typeof(Text), typeof(AlralioTextList), typeof(AlralioErrorMsg) }, new[] { typeof(AlralioErrorLogButton) } };
 
 	static readonly Dictionary<string, Type[]> Table = new Dictionary<string, Type[]>
 	{
@@ -99,6 +100,7 @@ public static class Scenes
 	static readonly Dictionary<string, Action<GameObject>> Parts = new Dictionary<string, Action<GameObject>>
 	{
 		{ "VSWorldMap", WorldMap },
+		{ "VSFleet", Fleet },
 	};
 
 	public static void Load(string name)
@@ -163,6 +165,7 @@ public static class Scenes
 		foreach (var pair in Beside)
 			foreach (Component c in UnityEngine.Object.FindObjectsOfType(pair.Key))
 				foreach (var t in pair.Value) c.gameObject.AddComponent(t);
+		if (name == "VSWorldMap") Tutorials();
 		if (name == "VSWorldMap")   // the hard mode button's label is its second child
 			for (int i = 0; i < 2; i++) new GameObject("Text", typeof(Text)).transform.SetParent(VSWorldMapMenuPanel.instance.buttonSwitchHardMode.transform, false);
 	}
@@ -195,6 +198,39 @@ public static class Scenes
 		var ship = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("SimpleUnit/Human_Fighter"), main.transform);
 		ship.name = "Human_Fighter";
 		wm.playerUnitHelper = ship.AddComponent<VSWorldMapPlayerUnitHelper>();
+	}
+
+	// The fleet: the level-up buttons of the in-use slots of units and of the base.
+	static void Fleet(GameObject main)
+	{
+		var slots = main.GetComponent<VSFleetMain>().panelInUse;
+		foreach (var slot in new[] { slots.slotUnit1, slots.slotUnit2, slots.slotUnit3, slots.slotBase })
+		{
+			var button = new GameObject("LevelUp");
+			button.transform.SetParent(slot.transform, false);
+			button.AddComponent<VSFleetItemLevelUpButton>().isBase = slot == slots.slotBase;
+		}
+	}
+
+	// The world map's guided tutorials that its dialogs name (uiShow), switched off under its tutorialShowPanel, and the
+	// research box that the research arrows are wired to, in the scene under the ModalDialogCtrl.
+	static void Tutorials()
+	{
+		var research = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GUI/MessageBox/MessageBoxResearch"), ModalDialogCtrl.instance.transform);
+		research.name = "MessageBoxResearch";
+		research.SetActive(false);
+		foreach (var t in new[] { typeof(Tutorial_Pass1Reward), typeof(Tutorial_OpenMenu), typeof(Tutorial_OpenResearch),
+			typeof(Tutorial_ResearchArrowLight), typeof(Tutorial_ResearchArrowMiddle), typeof(Tutorial_ResearchArrowHeavy) })
+		{
+			var go = new GameObject(t.Name);
+			go.SetActive(false);
+			go.transform.SetParent(VSWorldMapMain.instance.tutorialShowPanel.transform, false);
+			var tutorial = go.AddComponent(t);
+			var panel = t.GetField("panel");
+			if (panel?.FieldType != typeof(VSResearchPanel)) continue;
+			UnityEngine.Object.DestroyImmediate(((Component)panel.GetValue(tutorial)).gameObject);
+			panel.SetValue(tutorial, research.GetComponent<VSResearchPanel>());
+		}
 	}
 
 	// on a canvas, its text sized by a ContentSizeFitter

@@ -258,7 +258,8 @@ namespace UnityEngine
 		}
 
 		// A prefab is missing art: a blank placeholder. Where the project ships a plain description of what the code needs
-		// on it (<path>.prefab: one line an object, "[child/path:] [tag=T] [layer=N] Component[(member=value,...)] ...", a vector as "x y z"),
+		// on it (<path>.prefab: one line an object, "[child/path:] [tag=T] [layer=N] Component[(member=value,...)] ...", a vector as "x y z",
+		// a colour as "r g b a", an object or component as its path below the component's object, an array's elements split by ';'),
 		// the placeholder carries those components, children, tags and layers.
 		static GameObject Prefab(string path, string name)
 		{
@@ -309,9 +310,28 @@ namespace UnityEngine
 			var p = f == null ? target.GetType().GetProperty(member, flags) : null;
 			var type = f?.FieldType ?? p?.PropertyType;
 			if (type == null) { Debug.LogError("Prefab: no member " + member + " on " + target.GetType().Name); return; }
-			Func<int, float> xyz = i => float.Parse(value.Split(' ')[i], CultureInfo.InvariantCulture);   // a vector: "x y z"
-			object v = type.IsEnum ? Enum.Parse(type, value) : type == typeof(Vector3) ? new Vector3(xyz(0), xyz(1), xyz(2)) : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+			object v;
+			if (type.IsArray)
+			{
+				var items = value.Split(';');
+				var array = Array.CreateInstance(type.GetElementType(), items.Length);
+				for (int i = 0; i < items.Length; i++) array.SetValue(Value(target, type.GetElementType(), items[i].Trim()), i);
+				v = array;
+			}
+			else v = Value(target, type, value);
 			if (f != null) f.SetValue(target, v); else p.SetValue(target, v);
+		}
+		// a vector "x y z", a colour "r g b a", an object or component by its path below the target's object
+		static object Value(object target, Type type, string value)
+		{
+			Func<int, float> xyz = i => float.Parse(value.Split(' ')[i], CultureInfo.InvariantCulture);
+			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+			{
+				var t = ((Component)target).transform.Find(value);
+				return type == typeof(GameObject) ? t.gameObject : typeof(Transform).IsAssignableFrom(type) ? t : t.GetComponent(type);
+			}
+			return type.IsEnum ? Enum.Parse(type, value) : type == typeof(Vector3) ? new Vector3(xyz(0), xyz(1), xyz(2))
+				: type == typeof(Color) ? new Color(xyz(0), xyz(1), xyz(2), xyz(3)) : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 		}
 
 		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }

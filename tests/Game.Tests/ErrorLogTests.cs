@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -10,11 +11,11 @@ public class ErrorLogTests
 	public void AnErrorLandsInTheLogWhichTheLongPressedButtonShowsAndClearCleans()
 	{
 		var save = GameWorld.NewSave();
-		var go = new GameObject("ErrorMsg");
-		go.AddComponent<Text>();
-		go.AddComponent<AlralioErrorMsg>();
-		var button = new GameObject("ErrorLogButton").AddComponent<AlralioErrorLogButton>();
-		EngineLoop.RunFor(0.1f);
+		VSGameSetting.instance.firstPlay = false;
+		GameWorld.Scene("VSFirstLoading", 3f);   // on to VSMainMenu, which holds the error log and its button
+		var dialog = GameWorld.Find<VSMsgBoxDialog>();   // its first dialog, read
+		for (int i = 0; i < 5 && dialog.gameObject.activeSelf; i++) ((IPointerDownHandler)dialog).OnPointerDown(null);
+		var button = GameWorld.Find<AlralioErrorLogButton>();
 		Debug.Log("only a line");
 		Debug.LogError("the engine broke");
 		string log = Path.Combine(save, "error.log");

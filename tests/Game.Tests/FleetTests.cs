@@ -10,25 +10,10 @@ public class FleetTests
 	{
 		if (save == null) GameWorld.NewSave(); else GameWorld.Start(save);
 		GameWorld.Scene("VSFleet");
-		var popup = Child(new GameObject("Canvas").transform, "PopupTextWindow").AddComponent<AlralioPopupTextWindow>();   // the scene's
-		popup.textMsg.gameObject.AddComponent<UnityEngine.UI.ContentSizeFitter>();
 		return VSFleetMain.instance;
 	}
 
 	static void Press(Component c) { ((IPointerDownHandler)c).OnPointerDown(new PointerEventData(EventSystem.current)); }
-
-	static GameObject Child(Component parent, string name)
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-
-	// The message box's prefab, as written: its script, and the parts that the code reaches by index.
-	static T Box<T>(string name) where T : Component
-	{
-		return Resources.Load<GameObject>("GUI/MessageBox/" + name).GetComponent<T>();
-	}
 
 	[Fact]
 	public void APickedUnitDroppedOnASlotIsSavedAndStartSpendsFuelIntoTheBattle()
@@ -37,8 +22,6 @@ public class FleetTests
 		VSWorldData.playerFleet.UnlockUnit("Human_Rogue");
 		VSWorldData.playerFleet.Save();
 		var fleet = Fleet(save);
-		var pick = Box<VSMsgBoxUnitPick>("MessageBoxUnitPick");
-		if (pick.unitPanels.Length == 0) pick.unitPanels = Enumerable.Range(0, 5).Select(i => pick.transform.Find("Panel" + i)).ToArray();
 		fleet.panelItem.OnClickCallUnitPick();
 		var rogue = Object.FindObjectsOfType<VSUnitPickButton>().Single(b => b.name == "Human_Rogue");
 		rogue.OnClick();
@@ -62,11 +45,8 @@ public class FleetTests
 	public void LevelUpTakesItsCostUpToTheBasesLevelAndRefusesWithoutMoney()
 	{
 		var fleet = Fleet();
-		var baseButton = Child(fleet.panelInUse.slotBase, "LevelUp").AddComponent<VSFleetItemLevelUpButton>();
-		baseButton.isBase = true;
-		baseButton.MC_Show(fleet.panelInUse.slotBase.source);
-		var unitButton = Child(fleet.panelInUse.slotUnit1, "LevelUp").AddComponent<VSFleetItemLevelUpButton>();
-		unitButton.MC_Show(fleet.panelInUse.slotUnit1.source);
+		var baseButton = fleet.panelInUse.slotBase.transform.Find("LevelUp").GetComponent<VSFleetItemLevelUpButton>();
+		var unitButton = fleet.panelInUse.slotUnit1.transform.Find("LevelUp").GetComponent<VSFleetItemLevelUpButton>();
 		int points = VSWorldData.playerInfo.techPointLeft;
 		var fighter = VSWorldData.playerFleet.GetUnitInfo("Human_Fighter");
 		int unitCost = VSConst.GetDefaultLevelUpMoneyCost(1, VSUnitConfigDefine.Get("Human_Fighter").levelCostFactor);
@@ -86,8 +66,6 @@ public class FleetTests
 	public void AResearchWithItsBlueprintsAndMoneyCompletesAndUnlocksItsUnit()
 	{
 		var fleet = Fleet();
-		var box = Box<VSResearchPanel>("MessageBoxResearch");
-		for (int i = 0; i < 8; i++) { box.content1.Find("Item" + i); box.content2.Find("Item" + i); }
 		VSWorldData.reserach.Add("Human_Rogue", 20);
 		VSWorldData.playerInfo.money = 3000;
 		fleet.OnClickResearch();
@@ -106,9 +84,8 @@ public class FleetTests
 		VSWorldData.playerInfo.money = 2000;
 		fleet.OnClickTech();
 		var box = ModalDialogCtrl.instance.transform.Find("MessageBoxTechTree");
-		box.Find("TechInfo").gameObject.AddComponent<VSPopupTechInfoWindow>();
-		var money = box.Find("CommonGreedMoney").gameObject.AddComponent<VSTechFrame>();
-		var prob = box.Find("CommonGreedProb").gameObject.AddComponent<VSTechFrame>();
+		var money = box.Find("CommonGreedMoney").GetComponent<VSTechFrame>();
+		var prob = box.Find("CommonGreedProb").GetComponent<VSTechFrame>();
 		Press(prob); Press(prob);                           // its front, CommonGreedMoney 1, is not met
 		Assert.Equal(0, VSWorldData.playerFleet.GetTech(VSTechType.CommonGreedProb));
 		for (int i = 0; i < 5; i++) Press(money);           // shown, then up to its maximum 3
@@ -116,7 +93,7 @@ public class FleetTests
 		Assert.Equal((3, 1, 1), (VSWorldData.playerFleet.GetTech(VSTechType.CommonGreedMoney), VSWorldData.playerFleet.GetTech(VSTechType.CommonGreedProb), VSWorldData.playerInfo.techPointLeft));
 		Assert.Equal(30, VSGobal.greedTechMoneyAdd);
 
-		box.gameObject.AddComponent<VSTechPanel>().OnClickTechReset();
+		box.GetComponent<VSTechPanel>().OnClickTechReset();
 		ModalDialogCtrl.instance.Exit(MB.Yes);
 		Assert.Equal((0, 5, 0L), (VSWorldData.playerFleet.GetTechPointUsed(), VSWorldData.playerInfo.techPointLeft, VSWorldData.playerInfo.money));
 	}
@@ -128,9 +105,6 @@ public class FleetTests
 		VSWorldData.playerFleet.GetUnitInfo("Human_Fighter").level = VSWorldData.playerFleet.baseInfo.level = 10;
 		VSWorldData.playerFleet.Save();
 		var fleet = Fleet(save);
-		var box = Box<VSMsgBoxDriverUp>("MessageBoxDriverUp");
-		for (int i = 0; i < 5; i++) box.panelDrivers.Find("Slot" + i);
-		box.qualityColor = new Color[5];
 		var before = UnitManager.CreateSimpleUnitNoReg(0, "Human_Fighter", 10, 0, 1).GetComponent<Weapon>().attackInfo.attack;
 		VSWorldData.reserach.Add("Human_Fighter", 15);
 		VSWorldData.playerInfo.money = VSConst.driverSlotUnlockMoneyCost[0] + 1200;

@@ -97,25 +97,18 @@ public class NewGameTests
 	}
 
 	[Fact]
-	public void TheMission1PassDialogGivesItsRewardOnce()
+	public void TheMission1PassDialogGivesItsRewardOnceAndOpensTheResearch()
 	{
 		var save = GameWorld.NewSave();
-		VSGameSetting.instance.firstPlay = false;
-		GameWorld.Scene("VSFirstLoading", 3f);
-		ReadDialog();   // the main menu's own first dialog (MainMenuFirst)
-		var stage = VSDialog.Find(VSDialogCondition.WorldMapMissionPass, 1);
-		var panel = new GameObject("tutorialShowPanel");   // the scene's panel with the guided tutorials the stage names
-		var reward = new GameObject("Tutorial_Pass1Reward");
-		reward.SetActive(false);
-		reward.AddComponent<Tutorial_Pass1Reward>();
-		reward.transform.SetParent(panel.transform);
-		for (int i = 0; i < 2; i++)
+		VSWorldData.missionPass.SetStar(1, "100", 0);
+		for (int visit = 0; visit < 3; visit++)   // the world map's first dialog, mission 2's unlock, then mission 1's pass and its tutorials
 		{
-			var dialog = ModalDialogCtrl.instance.Show("MessageBoxVSDialog").GetComponent<VSMsgBoxDialog>();
-			dialog.Init(stage, panel);
-			ReadDialog(dialog);
+			GameWorld.Scene("VSWorldMap");
+			ReadDialog();
 		}
+		EngineLoop.RunFor(1f);
 		Assert.Equal(2000 + 7000, VSWorldData.playerInfo.money);
+		Assert.True(ModalDialogCtrl.instance.IsInShown("MessageBoxResearch"));
 
 		GameWorld.Start(save);
 		Assert.Equal(2000 + 7000, VSWorldData.playerInfo.money);
