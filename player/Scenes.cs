@@ -200,7 +200,7 @@ public static class Scenes
 		wm.playerUnitHelper = ship.AddComponent<VSWorldMapPlayerUnitHelper>();
 	}
 
-	// The fleet: the level-up buttons of the in-use slots of units and of the base.
+	// The fleet: the level-up buttons of the in-use slots of units and of the base, and the shown unit's driver button.
 	static void Fleet(GameObject main)
 	{
 		var slots = main.GetComponent<VSFleetMain>().panelInUse;
@@ -210,6 +210,9 @@ public static class Scenes
 			button.transform.SetParent(slot.transform, false);
 			button.AddComponent<VSFleetItemLevelUpButton>().isBase = slot == slots.slotBase;
 		}
+		var driverUp = new GameObject("DriverUp");
+		driverUp.transform.SetParent(main.GetComponent<VSFleetMain>().panelItem.transform, false);
+		driverUp.AddComponent<VSFleetItemDriverUpButton>();
 	}
 
 	// The world map's guided tutorials that its dialogs name (uiShow), switched off under its tutorialShowPanel, and the

@@ -108,7 +108,7 @@ public class FleetTests
 		var before = UnitManager.CreateSimpleUnitNoReg(0, "Human_Fighter", 10, 0, 1).GetComponent<Weapon>().attackInfo.attack;
 		VSWorldData.reserach.Add("Human_Fighter", 15);
 		VSWorldData.playerInfo.money = VSConst.driverSlotUnlockMoneyCost[0] + 1200;
-		fleet.OpenDriverUp(fleet.panelInUse.slotUnit1.source);
+		fleet.panelItem.transform.Find("DriverUp").GetComponent<VSFleetItemDriverUpButton>().button.onClick.Invoke();   // the shown unit's, the first slot's
 		var slot = GameWorld.Find<VSDriverItem>();
 		Press(slot);                                        // unlock
 		UnityEngine.Random.InitState(1);
