@@ -1,6 +1,6 @@
 // The host's scene table: a scene is not written here, so loading one creates the objects that the code shows the
 // scene holds, one object for each list of components: its controller, and the EventSystem, the camera, the ModalDialogCtrl
-// (with the Image it dims the screen with), the VSLoadingPanel and the popup text window that each VS scene has. The objects
+// (with the Image it dims the screen with), the VSLoadingPanel, the popup text window and the error log that each VS scene has. The objects
 // that the code finds by name (GameObject.Find paths) are made too; those stand as missing art, giving the components and
 // children asked of them. As in a scene, such a scene's objects are all made before any wakes, and the fields of the scene's
 // scripts of a type that those found objects carry are wired to them (an array field to all of them below the script, or
