@@ -96,7 +96,7 @@ public class BuffList
 
 	public void OnFire()
 	{    
-        this.buffs.ForEach(delegate(Buff b)
+        new List<Buff>(this.buffs).ForEach(delegate(Buff b)
         {
             b.OnFire();
         });

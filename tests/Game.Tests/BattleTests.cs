@@ -19,7 +19,7 @@ public class BattleTests
 		Assert.Contains(battle.unitBase[0].turrets, t => t == null);
 		EngineLoop.RunFor(2f);
 		Assert.Equal(money + 500, VSWorldData.playerInfo.money);
-		Assert.DoesNotContain(GameWorld.Errors, e => !e.Contains("BuffList.OnFire"));
+		Assert.Empty(GameWorld.Errors);
 	}
 
 	[Fact]
@@ -41,7 +41,7 @@ public class BattleTests
 		EngineLoop.RunFor(2f);
 		Assert.Equal(stars, VSWorldData.missionPass.GetStarBool(1, -1));
 		Assert.Equal(money + reward + (stars[1] ? reward / 2 : 0) + (stars[2] ? reward / 2 : 0) + battle.moneyBattleGet, VSWorldData.playerInfo.money);
-		Assert.DoesNotContain(GameWorld.Errors, e => !e.Contains("BuffList.OnFire"));
+		Assert.Empty(GameWorld.Errors);
 	}
 
 	[Fact]
