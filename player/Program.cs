@@ -1,7 +1,11 @@
 // The start: does the Unity player's part and no more. It sets the engine stand-in's settings, starts the local time
 // server, loads the first scene and every scene the game then loads by name (Scenes.cs), runs frames, prints the log,
 // and reads a player's touches from standard input:
-//   call <Script>.<Method> [args]   invokes that public method on the loaded scene's instance of the script
+//   call <Script>.<Method> [args] [on <path>] [at <x> <y>]
+//                                   invokes that public method on the loaded scene's instance of the script (the one on
+//                                   that object, by its path from the scene root), a touch at that screen point
+//   look [<word>]                   prints what the screen holds (the lines with that word): the open boxes, the texts,
+//                                   what takes touches
 //   wait <seconds>                  runs frames for that long
 //   quit                            ends it (so do the end of input and Application.Quit)
 // Options: --save <folder> (Application.persistentDataPath), --lang <SystemLanguage>, --scene <first scene>.
@@ -12,6 +16,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 static class Program
 {
@@ -46,30 +51,52 @@ static class Program
 				if (words[0] == "quit") break;
 				if (words[0] == "wait" && words.Length > 1) EngineLoop.RunFor(float.Parse(words[1], CultureInfo.InvariantCulture));
 				else if (words[0] == "call" && words.Length > 1) { Call(words[1], words.Skip(2).ToArray()); EngineLoop.RunFor(1f); }
-				else Console.WriteLine("[player] commands: call <Script>.<Method> [args] | wait <seconds> | quit");
+				else if (words[0] == "look") Look(words.Length > 1 ? words[1] : null);
+				else Console.WriteLine("[player] commands: call <Script>.<Method> [args] [on <path>] [at <x> <y>] | look [<word>] | wait <seconds> | quit");
 			}
 		}
 		Console.WriteLine("[player] end");
 		return 0;
 	}
 
-	// As a button wired in the scene does: the public method of the scene's instance of the script, or its touch handler
-	// (OnPointerDown, OnPointerUp...), which gets the pointer data of a touch as the EventSystem would hand it.
-	static void Call(string target, string[] args)
+	// As a button wired in the scene does: the public method of the scene's instance of the script (the first active one, or
+	// the one on the object at that path), or its touch handler (OnPointerDown, OnDrag...), which gets the pointer data of a
+	// touch at that screen point as the EventSystem would hand it.
+	static void Call(string target, string[] words)
 	{
+		int on = Array.IndexOf(words, "on"), at = Array.IndexOf(words, "at");
+		var args = words.Take(new[] { on, at, words.Length }.Where(i => i >= 0).Min()).ToArray();
+		var point = at < 0 ? Vector2.zero : new Vector2(float.Parse(words[at + 1], CultureInfo.InvariantCulture), float.Parse(words[at + 2], CultureInfo.InvariantCulture));
 		int dot = target.LastIndexOf('.');
 		var type = dot > 0 ? typeof(VSMainMenu).Assembly.GetType(target.Substring(0, dot)) : null;
-		var script = type == null ? null : UnityEngine.Object.FindObjectOfType(type);
+		var script = type == null ? null : UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault(o => on < 0 || ((Component)o).gameObject == GameObject.Find(words[on + 1]));
 		string name = target.Substring(dot + 1);
 		var method = type?.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
 			.Where(m => (m.IsPublic && m.Name == name) || m.Name.EndsWith("Handler." + name))
 			.FirstOrDefault(m => m.GetParameters().Count(p => !typeof(BaseEventData).IsAssignableFrom(p.ParameterType)) == args.Length);
 		if (method == null || (script == null && !method.IsStatic)) { Console.WriteLine("[player] no " + target + " in the scene"); return; }
 		int next = 0;
-		var values = method.GetParameters().Select(p => typeof(BaseEventData).IsAssignableFrom(p.ParameterType) ? new PointerEventData(EventSystem.current)
+		var values = method.GetParameters().Select(p => typeof(BaseEventData).IsAssignableFrom(p.ParameterType) ? new PointerEventData(EventSystem.current) { position = point }
 			: p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[next++])
 			: Convert.ChangeType(args[next++], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
 		try { method.Invoke(method.IsStatic ? null : script, values); }
 		catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 	}
+
+	// What the screen holds: the open boxes (top last), the texts shown, the objects that take touches, and the screen points
+	// of the battle's channel areas that a dragged unit is dropped on; only the lines holding the word, if one is given.
+	static void Look(string word)
+	{
+		var boxes = ModalDialogCtrl.instance == null ? new Transform[0] : ModalDialogCtrl.instance.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf);
+		var texts = UnityEngine.Object.FindObjectsOfType<Text>().Select(t => (t.transform, t.text)).Concat(UnityEngine.Object.FindObjectsOfType<TextMesh>().Select(t => (t.transform, t.text)));
+		var touches = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(m => m is IEventSystemHandler).GroupBy(m => m.gameObject);
+		var areas = UnityEngine.Object.FindObjectOfType<VS2BattlePlayUI>()?.channelAreas ?? new VS2ChannelArea[0];
+		var lines = new[] { "boxes: " + string.Join(", ", boxes.Select(t => t.name)) }
+			.Concat(texts.Where(t => !string.IsNullOrEmpty(t.text)).Select(t => "text " + PathOf(t.transform) + ": " + t.text.Replace("\n", " / ")))
+			.Concat(touches.Select(g => "touch " + PathOf(g.Key.transform) + " (" + string.Join(", ", g.Select(m => m.GetType().Name)) + ")"))
+			.Concat(areas.Select(a => (a, p: tk2dCamera.Instance.ScreenCamera.WorldToScreenPoint(a.transform.position))).Select(x => FormattableString.Invariant($"drop {PathOf(x.a.transform)} at {x.p.x:0} {x.p.y:0}")));
+		foreach (var line in lines.Where(l => word == null || l.Contains(word))) Console.WriteLine("[look] " + line);
+	}
+
+	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 }

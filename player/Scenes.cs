@@ -32,7 +32,7 @@ public static class Scenes
 	// the scene's other scripts, an object each
 	static readonly Dictionary<string, Type[][]> More = new Dictionary<string, Type[][]>
 	{
-		{ "VSWorldMap", new[] { new[] { typeof(MenuResizer), typeof(VSWorldMapMenuPanel) }, new[] { typeof(VSWorldMapMode) } } },
+		{ "VSWorldMap", new[] { new[] { typeof(MenuResizer), typeof(VSWorldMapMenuPanel) }, new[] { typeof(VSWorldMapMode) }, new[] { typeof(VSMoneyPanel) } } },
 		{ "VSEndless", new[] { new[] { typeof(VSEndlessStartButton) }, new[] { typeof(VSEndlessPlanetState) }, new[] { typeof(SpriteRenderer), typeof(VSEndlessNebula) },
 			new[] { typeof(VSEndlessAsteroidManager) } } },
 		{ "VSBattle", new[] { new[] { typeof(Button), typeof(VS2BattleShowHpBarButton) }, new[] { typeof(Button), typeof(VS2BattleTestWin) }, new[] { typeof(Button), typeof(VS2BattleTestSpeed) } } },
