@@ -93,6 +93,7 @@ static class Program
 		var areas = UnityEngine.Object.FindObjectOfType<VS2BattlePlayUI>()?.channelAreas ?? new VS2ChannelArea[0];
 		var lines = new[] { "boxes: " + string.Join(", ", boxes.Select(t => t.name)) }
 			.Concat(texts.Where(t => !string.IsNullOrEmpty(t.text)).Select(t => "text " + PathOf(t.transform) + ": " + t.text.Replace("\n", " / ")))
+			.Concat(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.sprite != null).Select(r => "sprite " + PathOf(r.transform) + ": " + r.sprite.name))
 			.Concat(touches.Select(g => "touch " + PathOf(g.Key.transform) + " (" + string.Join(", ", g.Select(m => m.GetType().Name)) + ")"))
 			.Concat(areas.Select(a => (a, p: tk2dCamera.Instance.ScreenCamera.WorldToScreenPoint(a.transform.position))).Select(x => FormattableString.Invariant($"drop {PathOf(x.a.transform)} at {x.p.x:0} {x.p.y:0}")));
 		foreach (var line in lines.Where(l => word == null || l.Contains(word))) Console.WriteLine("[look] " + line);

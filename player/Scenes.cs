@@ -187,7 +187,9 @@ public static class Scenes
 			node.transform.SetParent(missions);
 			var icon = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("VSWorldMap/MissionIcon"), node.transform);
 			icon.name = "MissionIcon";
-			icon.AddComponent<VSMissionIcon>();
+			var missionIcon = icon.AddComponent<VSMissionIcon>();
+			missionIcon.starOn = new Sprite { name = "starOn" };   // the star sprites that the icon is wired to (missing art)
+			missionIcon.starOff = new Sprite { name = "starOff" };
 		}
 		Create(new[] { typeof(VSWorldMapStatePanel) });
 		Create(new[] { typeof(VSMainMenu).Assembly.GetType("AlralioPopupFixWindow") }).transform.SetParent(GameObject.Find("Canvas").transform);
