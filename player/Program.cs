@@ -68,7 +68,7 @@ static class Program
 		var args = words.Take(new[] { on, at, words.Length }.Where(i => i >= 0).Min()).ToArray();
 		var point = at < 0 ? Vector2.zero : new Vector2(float.Parse(words[at + 1], CultureInfo.InvariantCulture), float.Parse(words[at + 2], CultureInfo.InvariantCulture));
 		int dot = target.LastIndexOf('.');
-		var type = dot > 0 ? typeof(VSMainMenu).Assembly.GetType(target.Substring(0, dot)) : null;
+		var type = dot > 0 ? typeof(VSMainMenu).Assembly.GetType(target.Substring(0, dot)) ?? typeof(Button).Assembly.GetType("UnityEngine.UI." + target.Substring(0, dot)) : null;
 		var script = type == null ? null : UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault(o => on < 0 || ((Component)o).gameObject == GameObject.Find(words[on + 1]));
 		string name = target.Substring(dot + 1);
 		var method = type?.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
@@ -76,12 +76,17 @@ static class Program
 			.FirstOrDefault(m => m.GetParameters().Count(p => !typeof(BaseEventData).IsAssignableFrom(p.ParameterType)) == args.Length);
 		if (method == null || (script == null && !method.IsStatic)) { Console.WriteLine("[player] no " + target + " in the scene"); return; }
 		int next = 0;
-		var values = method.GetParameters().Select(p => typeof(BaseEventData).IsAssignableFrom(p.ParameterType) ? new PointerEventData(EventSystem.current) { position = point }
+		var touch = new PointerEventData(EventSystem.current) { position = point, pointerDrag = s_Dragged, dragging = s_Dragged != null || name == "OnBeginDrag" };
+		var values = method.GetParameters().Select(p => typeof(BaseEventData).IsAssignableFrom(p.ParameterType) ? touch
 			: p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[next++])
 			: Convert.ChangeType(args[next++], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
 		try { method.Invoke(method.IsStatic ? null : script, values); }
 		catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+		if (name == "OnBeginDrag") s_Dragged = touch.dragging ? ((Component)script).gameObject : null;   // what the drag carries to a drop,
+		else if (name == "OnEndDrag") s_Dragged = null;                                                 // unless its handler refused it
 	}
+
+	static GameObject s_Dragged;
 
 	// What the screen holds: the open boxes (top last), the texts shown, the objects that take touches, and the screen points
 	// of the battle's channel areas that a dragged unit is dropped on; only the lines holding the word, if one is given.

@@ -12,6 +12,7 @@ namespace UnityEngine.EventSystems
 	public partial interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 	public partial interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 	public partial interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+	public partial interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
 	public abstract partial class AbstractEventData
 	{

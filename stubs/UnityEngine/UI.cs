@@ -47,7 +47,7 @@ namespace UnityEngine.UI
 		public Selectable() { }
 	}
 
-	public partial class Button : Selectable
+	public partial class Button : Selectable, IPointerClickHandler
 	{
 		[System.Serializable]
 		public partial class ButtonClickedEvent : UnityEvent { }
@@ -55,6 +55,7 @@ namespace UnityEngine.UI
 		ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 		public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
 		public Button() { }
+		public void OnPointerClick(PointerEventData eventData) { if (isActiveAndEnabled && interactable) m_OnClick.Invoke(); }   // a click on it
 	}
 
 	public partial class Toggle : Selectable
