@@ -4,6 +4,7 @@
 //   call <Script>.<Method> [args] [on <path>] [at <x> <y>]
 //                                   invokes that public method on the loaded scene's instance of the script (the one on
 //                                   that object, by its path from the scene root), a touch at that screen point
+//   click <x> <y> [<button>]        a mouse click (button 0, 1 right) at that screen point
 //   look [<word>]                   prints what the screen holds (the lines with that word): the open boxes, the texts,
 //                                   what takes touches
 //   wait <seconds>                  runs frames for that long
@@ -52,7 +53,12 @@ static class Program
 				if (words[0] == "wait" && words.Length > 1) EngineLoop.RunFor(float.Parse(words[1], CultureInfo.InvariantCulture));
 				else if (words[0] == "call" && words.Length > 1) { Call(words[1], words.Skip(2).ToArray()); EngineLoop.RunFor(1f); }
 				else if (words[0] == "look") Look(words.Length > 1 ? words[1] : null);
-				else Console.WriteLine("[player] commands: call <Script>.<Method> [args] [on <path>] [at <x> <y>] | look [<word>] | wait <seconds> | quit");
+				else if (words[0] == "click" && words.Length > 2)
+				{
+					Input.Click(words.Length > 3 ? int.Parse(words[3]) : 0, new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)));
+					EngineLoop.RunFor(1f);
+				}
+				else Console.WriteLine("[player] commands: call <Script>.<Method> [args] [on <path>] [at <x> <y>] | click <x> <y> [<button>] | look [<word>] | wait <seconds> | quit");
 			}
 		}
 		Console.WriteLine("[player] end");
@@ -100,6 +106,8 @@ static class Program
 			.Concat(texts.Where(t => !string.IsNullOrEmpty(t.text)).Select(t => "text " + PathOf(t.transform) + ": " + t.text.Replace("\n", " / ")))
 			.Concat(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.sprite != null).Select(r => "sprite " + PathOf(r.transform) + ": " + r.sprite.name))
 			.Concat(touches.Select(g => "touch " + PathOf(g.Key.transform) + " (" + string.Join(", ", g.Select(m => m.GetType().Name)) + ")"))
+			.Concat((UnityEngine.Object.FindObjectOfType<LevelMapMain>() == null ? new MapUnitsData.MapUnit[0] : PlayerData.mapUnits.mapUnitList.Where(m => m.unit != null)).Select(m => (m, p: Camera.main.WorldToScreenPoint(m.unit.transform.position)))
+				.Select(x => FormattableString.Invariant($"map {x.m.type} {(x.m.type == MapUnitsData.Type.Level ? "level " + x.m.levelId + " " : "")}at {x.p.x:0} {x.p.y:0}")))
 			.Concat(areas.Select(a => (a, p: tk2dCamera.Instance.ScreenCamera.WorldToScreenPoint(a.transform.position))).Select(x => FormattableString.Invariant($"drop {PathOf(x.a.transform)} at {x.p.x:0} {x.p.y:0}")));
 		foreach (var line in lines.Where(l => word == null || l.Contains(word))) Console.WriteLine("[look] " + line);
 	}

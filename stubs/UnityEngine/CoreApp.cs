@@ -177,7 +177,11 @@ namespace UnityEngine
 	/// <summary>No device: nothing is pressed or touched.</summary>
 	public static partial class Input
 	{
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		// The mouse, as the host's clicks set it: the last click's point, its button down and held in the frame after the
+		// click, and up in the one after that.
+		static int s_Button = -1, s_Frame = -1;
+		public static Vector3 mousePosition { get; private set; }
+		public static void Click(int button, Vector3 position) { s_Button = button; s_Frame = Time.frameCount + 1; mousePosition = position; }
 		public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
@@ -190,9 +194,9 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static bool GetKey(string name) { return false; }
 		public static bool GetKeyDown(string name) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetMouseButton(int button) { return button == s_Button && Time.frameCount == s_Frame; }
+		public static bool GetMouseButtonDown(int button) { return button == s_Button && Time.frameCount == s_Frame; }
+		public static bool GetMouseButtonUp(int button) { return button == s_Button && Time.frameCount == s_Frame + 1; }
 		public static bool GetButton(string name) { return false; }
 		public static bool GetButtonDown(string name) { return false; }
 		public static bool GetButtonUp(string name) { return false; }

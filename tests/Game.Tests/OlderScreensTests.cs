@@ -83,10 +83,10 @@ public class OlderScreensTests
 		EngineLoop.RunFor(1f);
 		BattleMain.instance.playerUnit.curHp = 0;
 		EngineLoop.RunFor(5f);
-		MapUnitsData.MapUnit Meet(int levelId)   // the player's unit sent to the level, as a touch on its sector does
+		MapUnitsData.MapUnit Meet(int levelId)   // the player's unit sent to the level by a click on it
 		{
 			var level = PlayerData.mapUnits.mapUnitList.Find(u => u.type == MapUnitsData.Type.Level && u.levelId == levelId);
-			GameWorld.Find<LevelMapPlayerUnitCtrl>().Move(SectorPosition.Get(level.position));
+			Input.Click(0, Camera.main.WorldToScreenPoint(level.unit.transform.position));
 			for (int i = 0; i < 120 && GameWorld.Find<BattleMain>() == null; i++) EngineLoop.RunFor(1f);
 			return level;
 		}
