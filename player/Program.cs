@@ -81,6 +81,7 @@ static class Program
 			.Where(m => (m.IsPublic && m.Name == name) || m.Name.EndsWith("Handler." + name))
 			.FirstOrDefault(m => m.GetParameters().Count(p => !typeof(BaseEventData).IsAssignableFrom(p.ParameterType)) == args.Length);
 		if (method == null || (script == null && !method.IsStatic)) { Console.WriteLine("[player] no " + target + " in the scene"); return; }
+		if (name == "OnDrop" && s_Dragged == null) { Console.WriteLine("[player] nothing is dragged to drop"); return; }   // as the EventSystem drops only a drag
 		int next = 0;
 		var touch = new PointerEventData(EventSystem.current) { position = point, pointerDrag = s_Dragged, dragging = s_Dragged != null || name == "OnBeginDrag" };
 		var values = method.GetParameters().Select(p => typeof(BaseEventData).IsAssignableFrom(p.ParameterType) ? touch
