@@ -134,7 +134,10 @@ public static class Scenes
 			}
 		GameObject main;
 		if (Parts.TryGetValue(name, out var build))
-		{	// objects that the controller finds or is wired to, made before it wakes
+		{	// objects that the controller finds or is wired to, made before it wakes, after the data and the fonts that the
+			// build's first scene loads (a scene started first comes after it)
+			Common.Init();
+			AlralioFontLocalizeMgr.Init();
 			main = new GameObject(controller[controller.Length - 1].Name);
 			main.SetActive(false);
 			foreach (var t in controller) main.AddComponent(t);
@@ -204,14 +207,11 @@ public static class Scenes
 		wm.playerUnitHelper = ship.AddComponent<VSWorldMapPlayerUnitHelper>();
 	}
 
-	// The older mission preparation (nothing loads it by name, so it comes after the build's first scene, which has loaded
-	// the data and the fonts that this scene's code does not load): the fleet panel's unit slots, three of the player's and
-	// three of the mission's enemies (with the CanvasGroup that a drag switches), the five stars of their items, the unit
-	// info's four points and five stars, the popup window of the description icons, and the battle info box's enemy units.
+	// The older mission preparation: the fleet panel's unit slots, three of the player's and three of the mission's enemies
+	// (with the CanvasGroup that a drag switches), the five stars of their items, the unit info's four points and five
+	// stars, the popup window of the description icons, and the battle info box's enemy units.
 	static void MissionPrepare(GameObject main)
 	{
-		Common.Init();
-		AlralioFontLocalizeMgr.Init();
 		var prepare = main.GetComponent<VSMissionPrepareMain>();
 		foreach (var slot in Row<VSUnitSlot>(prepare.panelFleetInfo, "slotUnits0", 3, typeof(CanvasGroup)).Concat(Row<VSUnitSlot>(prepare.panelFleetInfo, "slotUnits1", 3, typeof(CanvasGroup))))
 			Row<Image>(slot.slotItem, "imageStars", 5);
