@@ -6,7 +6,7 @@
 //                                   that object, by its path from the scene root), a touch at that screen point
 //   click <x> <y> [<button>]        a mouse click (button 0, 1 right) at that screen point
 //   look [<word>]                   prints what the screen holds (the lines with that word): the open boxes, the texts,
-//                                   what takes touches
+//                                   the sprites, what takes touches, where to drop or click
 //   wait <seconds>                  runs frames for that long
 //   quit                            ends it (so do the end of input and Application.Quit)
 // Options: --save <folder> (Application.persistentDataPath), --lang <SystemLanguage>, --scene <first scene>.
@@ -55,7 +55,7 @@ static class Program
 				else if (words[0] == "look") Look(words.Length > 1 ? words[1] : null);
 				else if (words[0] == "click" && words.Length > 2)
 				{
-					Input.Click(words.Length > 3 ? int.Parse(words[3]) : 0, new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)));
+					Input.Click(words.Length > 3 ? int.Parse(words[3]) : 0, Point(words, 1));
 					EngineLoop.RunFor(1f);
 				}
 				else Console.WriteLine("[player] commands: call <Script>.<Method> [args] [on <path>] [at <x> <y>] | click <x> <y> [<button>] | look [<word>] | wait <seconds> | quit");
@@ -72,7 +72,7 @@ static class Program
 	{
 		int on = Array.IndexOf(words, "on"), at = Array.IndexOf(words, "at");
 		var args = words.Take(new[] { on, at, words.Length }.Where(i => i >= 0).Min()).ToArray();
-		var point = at < 0 ? Vector2.zero : new Vector2(float.Parse(words[at + 1], CultureInfo.InvariantCulture), float.Parse(words[at + 2], CultureInfo.InvariantCulture));
+		var point = at < 0 ? Vector2.zero : (Vector2)Point(words, at + 1);
 		int dot = target.LastIndexOf('.');
 		var type = dot > 0 ? typeof(VSMainMenu).Assembly.GetType(target.Substring(0, dot)) ?? typeof(Button).Assembly.GetType("UnityEngine.UI." + target.Substring(0, dot)) : null;
 		var script = type == null ? null : UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault(o => on < 0 || ((Component)o).gameObject == GameObject.Find(words[on + 1]));
@@ -95,19 +95,24 @@ static class Program
 
 	static GameObject s_Dragged;
 
-	// What the screen holds: the open boxes (top last), the texts shown, the objects that take touches, and the screen points
-	// of the battle's channel areas that a dragged unit is dropped on; only the lines holding the word, if one is given.
+	// a screen point, x and y in pixels
+	static Vector3 Point(string[] words, int i) { return new Vector3(float.Parse(words[i], CultureInfo.InvariantCulture), float.Parse(words[i + 1], CultureInfo.InvariantCulture)); }
+
+	// What the screen holds: the open boxes (top last), the texts and sprites shown, the objects that take touches, and the
+	// screen points of the battle's channel areas that a dragged unit is dropped on and of the older level map's units;
+	// only the lines holding the word, if one is given.
 	static void Look(string word)
 	{
 		var boxes = ModalDialogCtrl.instance == null ? new Transform[0] : ModalDialogCtrl.instance.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf);
 		var texts = UnityEngine.Object.FindObjectsOfType<Text>().Select(t => (t.transform, t.text)).Concat(UnityEngine.Object.FindObjectsOfType<TextMesh>().Select(t => (t.transform, t.text)));
 		var touches = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(m => m is IEventSystemHandler).GroupBy(m => m.gameObject);
 		var areas = UnityEngine.Object.FindObjectOfType<VS2BattlePlayUI>()?.channelAreas ?? new VS2ChannelArea[0];
+		var mapUnits = UnityEngine.Object.FindObjectOfType<LevelMapMain>() == null ? new MapUnitsData.MapUnit[0] : PlayerData.mapUnits.mapUnitList.Where(m => m.unit != null);
 		var lines = new[] { "boxes: " + string.Join(", ", boxes.Select(t => t.name)) }
 			.Concat(texts.Where(t => !string.IsNullOrEmpty(t.text)).Select(t => "text " + PathOf(t.transform) + ": " + t.text.Replace("\n", " / ")))
 			.Concat(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.sprite != null).Select(r => "sprite " + PathOf(r.transform) + ": " + r.sprite.name))
 			.Concat(touches.Select(g => "touch " + PathOf(g.Key.transform) + " (" + string.Join(", ", g.Select(m => m.GetType().Name)) + ")"))
-			.Concat((UnityEngine.Object.FindObjectOfType<LevelMapMain>() == null ? new MapUnitsData.MapUnit[0] : PlayerData.mapUnits.mapUnitList.Where(m => m.unit != null)).Select(m => (m, p: Camera.main.WorldToScreenPoint(m.unit.transform.position)))
+			.Concat(mapUnits.Select(m => (m, p: Camera.main.WorldToScreenPoint(m.unit.transform.position)))
 				.Select(x => FormattableString.Invariant($"map {x.m.type} {(x.m.type == MapUnitsData.Type.Level ? "level " + x.m.levelId + " " : "")}at {x.p.x:0} {x.p.y:0}")))
 			.Concat(areas.Select(a => (a, p: tk2dCamera.Instance.ScreenCamera.WorldToScreenPoint(a.transform.position))).Select(x => FormattableString.Invariant($"drop {PathOf(x.a.transform)} at {x.p.x:0} {x.p.y:0}")));
 		foreach (var line in lines.Where(l => word == null || l.Contains(word))) Console.WriteLine("[look] " + line);
