@@ -112,11 +112,13 @@ static class Program
 			.Concat(texts.Where(t => !string.IsNullOrEmpty(t.text)).Select(t => "text " + PathOf(t.transform) + ": " + t.text.Replace("\n", " / ")))
 			.Concat(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.sprite != null).Select(r => "sprite " + PathOf(r.transform) + ": " + r.sprite.name))
 			.Concat(touches.Select(g => "touch " + PathOf(g.Key.transform) + " (" + string.Join(", ", g.Select(m => m.GetType().Name)) + ")"))
-			.Concat(mapUnits.Select(m => (m, p: Camera.main.WorldToScreenPoint(m.unit.transform.position)))
-				.Select(x => FormattableString.Invariant($"map {x.m.type} {(x.m.type == MapUnitsData.Type.Level ? "level " + x.m.levelId + " " : "")}at {x.p.x:0} {x.p.y:0}")))
-			.Concat(areas.Select(a => (a, p: tk2dCamera.Instance.ScreenCamera.WorldToScreenPoint(a.transform.position))).Select(x => FormattableString.Invariant($"drop {PathOf(x.a.transform)} at {x.p.x:0} {x.p.y:0}")));
+			.Concat(mapUnits.Select(m => "map " + m.type + (m.type == MapUnitsData.Type.Level ? " level " + m.levelId : "") + At(Camera.main, m.unit.transform)))
+			.Concat(areas.Select(a => "drop " + PathOf(a.transform) + At(tk2dCamera.Instance.ScreenCamera, a.transform)));
 		foreach (var line in lines.Where(l => word == null || l.Contains(word))) Console.WriteLine("[look] " + line);
 	}
+
+	// where an object stands on the screen of that camera
+	static string At(Camera camera, Transform t) { var p = camera.WorldToScreenPoint(t.position); return FormattableString.Invariant($" at {p.x:0} {p.y:0}"); }
 
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 }
