@@ -5,11 +5,16 @@
 //                                   invokes that public method on the loaded scene's instance of the script (the one on
 //                                   that object, by its path from the scene root), a touch at that screen point
 //   click <x> <y> [<button>]        a mouse click (button 0, 1 right) at that screen point
+//   press <key> [<seconds>]         holds a key (a KeyCode name; Mouse0, Mouse1 the mouse buttons), for that long if given
+//   release <key>                   lets it go
+//   mouse <x> <y>                   moves the mouse to that screen point
+//   axis <name> <value>             sets a virtual stick's axis (-1 to 1), e.g. HorizontalLeft, VerticalRight
 //   look [<word>]                   prints what the screen holds (the lines with that word): the open boxes, the texts,
 //                                   the sprites, what takes touches, where to drop or click
 //   wait <seconds>                  runs frames for that long
 //   quit                            ends it (so do the end of input and Application.Quit)
-// Options: --save <folder> (Application.persistentDataPath), --lang <SystemLanguage>, --scene <first scene>.
+// Options: --save <folder> (Application.persistentDataPath), --lang <SystemLanguage>, --scene <first scene>,
+// --seed <n> (UnityEngine.Random's seed, so that a try's random map is the same each run).
 using System;
 using System.Globalization;
 using System.IO;
@@ -31,6 +36,7 @@ static class Program
 				case "--save": save = Path.GetFullPath(args[i + 1]); break;
 				case "--lang": Application.systemLanguage = Enum.Parse<SystemLanguage>(args[i + 1], true); break;
 				case "--scene": scene = args[i + 1]; break;
+				case "--seed": UnityEngine.Random.InitState(int.Parse(args[i + 1])); break;
 				default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
 			}
 		}
@@ -58,7 +64,15 @@ static class Program
 					Input.Click(words.Length > 3 ? int.Parse(words[3]) : 0, Point(words, 1));
 					EngineLoop.RunFor(1f);
 				}
-				else Console.WriteLine("[player] commands: call <Script>.<Method> [args] [on <path>] [at <x> <y>] | click <x> <y> [<button>] | look [<word>] | wait <seconds> | quit");
+				else if ((words[0] == "press" || words[0] == "release") && words.Length > 1 && Enum.TryParse<KeyCode>(words[1], true, out var key))
+				{
+					if (words[0] == "release") Input.Release(key);
+					else Input.Press(key);
+					if (words[0] == "press" && words.Length > 2) { EngineLoop.RunFor(float.Parse(words[2], CultureInfo.InvariantCulture)); Input.Release(key); }
+				}
+				else if (words[0] == "mouse" && words.Length > 2) Input.mousePosition = Point(words, 1);
+				else if (words[0] == "axis" && words.Length > 2) DalveTor.CrossPlatformInputManager.SetAxis(words[1], Mathf.Clamp(float.Parse(words[2], CultureInfo.InvariantCulture), -1f, 1f));
+				else Console.WriteLine("[player] commands: call <Script>.<Method> [args] [on <path>] [at <x> <y>] | click <x> <y> [<button>] | press <key> [<seconds>] | release <key> | mouse <x> <y> | axis <name> <value> | look [<word>] | wait <seconds> | quit");
 			}
 		}
 		Console.WriteLine("[player] end");
@@ -84,9 +98,15 @@ static class Program
 		if (name == "OnDrop" && s_Dragged == null) { Console.WriteLine("[player] nothing is dragged to drop"); return; }   // as the EventSystem drops only a drag
 		int next = 0;
 		var touch = new PointerEventData(EventSystem.current) { position = point, pointerDrag = s_Dragged, dragging = s_Dragged != null || name == "OnBeginDrag" };
-		var values = method.GetParameters().Select(p => typeof(BaseEventData).IsAssignableFrom(p.ParameterType) ? touch
-			: p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[next++])
-			: Convert.ChangeType(args[next++], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+		object[] values;
+		try
+		{
+			values = method.GetParameters().Select(p => typeof(BaseEventData).IsAssignableFrom(p.ParameterType) ? touch
+				: p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[next++])
+				: Convert.ChangeType(args[next++], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+		}
+		catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException || e is ArgumentException)
+		{ Console.WriteLine("[player] no " + target + " of " + string.Join(" ", args) + " in the scene"); return; }
 		try { method.Invoke(method.IsStatic ? null : script, values); }
 		catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 		if (name == "OnBeginDrag") s_Dragged = touch.dragging ? ((Component)script).gameObject : null;   // what the drag carries to a drop,
@@ -99,8 +119,9 @@ static class Program
 	static Vector3 Point(string[] words, int i) { return new Vector3(float.Parse(words[i], CultureInfo.InvariantCulture), float.Parse(words[i + 1], CultureInfo.InvariantCulture)); }
 
 	// What the screen holds: the open boxes (top last), the texts and sprites shown, the objects that take touches, and the
-	// screen points of the battle's channel areas that a dragged unit is dropped on and of the older level map's units;
-	// only the lines holding the word, if one is given.
+	// screen points of the battle's channel areas that a dragged unit is dropped on, of the older level map's units, of
+	// the older battle's and the sector's live units (with their faction and hp) and of the old world map's fleets and
+	// planets; only the lines holding the word, if one is given.
 	static void Look(string word)
 	{
 		var boxes = ModalDialogCtrl.instance == null ? new Transform[0] : ModalDialogCtrl.instance.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf);
@@ -108,17 +129,22 @@ static class Program
 		var touches = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(m => m is IEventSystemHandler).GroupBy(m => m.gameObject);
 		var areas = UnityEngine.Object.FindObjectOfType<VS2BattlePlayUI>()?.channelAreas ?? new VS2ChannelArea[0];
 		var mapUnits = UnityEngine.Object.FindObjectOfType<LevelMapMain>() == null ? new MapUnitsData.MapUnit[0] : PlayerData.mapUnits.mapUnitList.Where(m => m.unit != null);
+		var units = UnityEngine.Object.FindObjectOfType<BattleMain>() == null && UnityEngine.Object.FindObjectOfType<SectorMain>() == null ? new Unit[0] : UnitManager.allUnits.Where(u => u && u.curHp > 0);
+		bool world = UnityEngine.Object.FindObjectOfType<WorldMapMain>() != null;
 		var lines = new[] { "boxes: " + string.Join(", ", boxes.Select(t => t.name)) }
 			.Concat(texts.Where(t => !string.IsNullOrEmpty(t.text)).Select(t => "text " + PathOf(t.transform) + ": " + t.text.Replace("\n", " / ")))
 			.Concat(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.sprite != null).Select(r => "sprite " + PathOf(r.transform) + ": " + r.sprite.name))
 			.Concat(touches.Select(g => "touch " + PathOf(g.Key.transform) + " (" + string.Join(", ", g.Select(m => m.GetType().Name)) + ")"))
-			.Concat(mapUnits.Select(m => "map " + m.type + (m.type == MapUnitsData.Type.Level ? " level " + m.levelId : "") + At(Camera.main, m.unit.transform)))
-			.Concat(areas.Select(a => "drop " + PathOf(a.transform) + At(tk2dCamera.Instance.ScreenCamera, a.transform)));
+			.Concat(mapUnits.Select(m => "map " + m.type + (m.type == MapUnitsData.Type.Level ? " level " + m.levelId : "") + At(Camera.main, m.unit.transform.position)))
+			.Concat(units.Select(u => "unit " + u.name + " faction " + u.faction + " hp " + u.curHp + "/" + u.hp + At(Camera.main, u.transform.position)))
+			.Concat((world ? WorldData.fleets.Values.ToArray() : new FleetData[0]).Where(f => f.commander?.unit).Select(f => "fleet " + f.name + " faction " + f.faction + At(Camera.main, f.commander.unit.transform.position)))
+			.Concat((world ? WorldData.planets.Values.ToArray() : new PlanetData[0]).Select(p => "planet " + p.name + At(Camera.main, p.worldPosition)))
+			.Concat(areas.Select(a => "drop " + PathOf(a.transform) + At(tk2dCamera.Instance.ScreenCamera, a.transform.position)));
 		foreach (var line in lines.Where(l => word == null || l.Contains(word))) Console.WriteLine("[look] " + line);
 	}
 
-	// where an object stands on the screen of that camera
-	static string At(Camera camera, Transform t) { var p = camera.WorldToScreenPoint(t.position); return FormattableString.Invariant($" at {p.x:0} {p.y:0}"); }
+	// where a point of the world stands on the screen of that camera
+	static string At(Camera camera, Vector3 position) { var p = camera.WorldToScreenPoint(position); return FormattableString.Invariant($" at {p.x:0} {p.y:0}"); }
 
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 }

@@ -6,6 +6,7 @@
 // scripts of a type that those found objects carry are wired to them (an array field to all of them below the script, or
 // else in the scene).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -37,6 +38,8 @@ public static class Scenes
 		{ "VSEndless", new[] { new[] { typeof(VSEndlessStartButton) }, new[] { typeof(VSEndlessPlanetState) }, new[] { typeof(SpriteRenderer), typeof(VSEndlessNebula) },
 			new[] { typeof(VSEndlessAsteroidManager) } } },
 		{ "VSBattle", new[] { new[] { typeof(Button), typeof(VS2BattleShowHpBarButton) }, new[] { typeof(Button), typeof(VS2BattleTestWin) }, new[] { typeof(Button), typeof(VS2BattleTestSpeed) } } },
+		{ "Battle", new[] { new[] { typeof(Image), typeof(ModalDialogCtrl) } } },
+		{ "Sector", new[] { new[] { typeof(Image), typeof(ModalDialogCtrl) } } },
 	};
 	// The scripts that a scene's objects carry beside the one that the code wires them by.
 	static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>
@@ -171,6 +174,7 @@ public static class Scenes
 			foreach (Component c in UnityEngine.Object.FindObjectsOfType(pair.Key))
 				foreach (var t in pair.Value) c.gameObject.AddComponent(t);
 		if (name == "VSWorldMap") Tutorials();
+		if (name == "Lab") LabMain.instance.StartCoroutine(LabUnit());
 		if (name == "VSWorldMap")   // the hard mode button's label is its second child
 			for (int i = 0; i < 2; i++) new GameObject("Text", typeof(Text)).transform.SetParent(VSWorldMapMenuPanel.instance.buttonSwitchHardMode.transform, false);
 	}
@@ -287,6 +291,14 @@ public static class Scenes
 		}
 	}
 
+	// The Lab's unit, the player's current one, loaded as the battle loads it once the Lab's scripts have started: they
+	// find it by its scene name "PlayerUnit", which CustomUnit.Init changes.
+	static IEnumerator LabUnit()
+	{
+		yield return null;
+		((CustomUnit)LabMain.instance.unit).Init(PlayerData.playerInfo.currentUnitId, Common.playerFaction);
+	}
+
 	// on a canvas, its text sized by a ContentSizeFitter
 	static GameObject PopupTextWindow()
 	{
@@ -298,11 +310,12 @@ public static class Scenes
 		return canvas;
 	}
 
-	// The older screens have a camera, read their data with the readers that the code has for them and make their new game
+	// The older screens have a camera and an EventSystem, read their data with the readers that the code has for them and make their new game
 	// (OlderNewGame); nothing in the code calls these, so the scene does it first, as a loader object of theirs would have.
 	static void OlderScreens(string objects)
 	{
 		Create(new[] { typeof(Camera) }).SetActive(true);
+		Create(new[] { typeof(EventSystem) }).SetActive(true);
 		Config.Load(); Lang.Init(); PartDefine.Init(); PrefabUnitDefine.Init(); BuffDefine.Init(); LevelDefine.Init(); Level.Load(); Player.Load();
 		Common.Init(); OlderNewGame.Start();
 		foreach (var path in objects.Split(' ', StringSplitOptions.RemoveEmptyEntries))

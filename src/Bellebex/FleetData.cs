@@ -78,6 +78,7 @@ public class FleetData {
 	}
 
 	public void Save() {
+		WorldData.SaveFleet(this);
 	}
 
 	public void CreateUnit(Vector3 pos, float angle) {

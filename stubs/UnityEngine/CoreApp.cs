@@ -177,11 +177,15 @@ namespace UnityEngine
 	/// <summary>No device: nothing is pressed or touched.</summary>
 	public static partial class Input
 	{
-		// The mouse, as the host's clicks set it: the last click's point, its button down and held in the frame after the
-		// click, and up in the one after that.
+		// The mouse and the keys, as the host sets them: a click's button is down and held in the frame after the click,
+		// and up in the one after that; a pressed key (KeyCode.Mouse0 + n for a mouse button) is down in the first frame
+		// after the press, held until let go, and up in the first frame after that.
 		static int s_Button = -1, s_Frame = -1;
-		public static Vector3 mousePosition { get; private set; }
+		static readonly Dictionary<KeyCode, int> s_Held = new Dictionary<KeyCode, int>(), s_Released = new Dictionary<KeyCode, int>();
+		public static Vector3 mousePosition { get; set; }
 		public static void Click(int button, Vector3 position) { s_Button = button; s_Frame = Time.frameCount + 1; mousePosition = position; }
+		public static void Press(KeyCode key) { s_Held[key] = Time.frameCount + 1; s_Released.Remove(key); }
+		public static void Release(KeyCode key) { if (s_Held.Remove(key)) s_Released[key] = Time.frameCount + 1; }
 		public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
@@ -189,14 +193,14 @@ namespace UnityEngine
 		public static bool anyKeyDown { get { return false; } }
 		public static bool multiTouchEnabled { get; set; }
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
+		public static bool GetKey(KeyCode key) { return s_Held.TryGetValue(key, out var frame) && Time.frameCount >= frame; }
+		public static bool GetKeyDown(KeyCode key) { return s_Held.TryGetValue(key, out var frame) && Time.frameCount == frame; }
+		public static bool GetKeyUp(KeyCode key) { return s_Released.TryGetValue(key, out var frame) && Time.frameCount == frame; }
 		public static bool GetKey(string name) { return false; }
 		public static bool GetKeyDown(string name) { return false; }
-		public static bool GetMouseButton(int button) { return button == s_Button && Time.frameCount == s_Frame; }
-		public static bool GetMouseButtonDown(int button) { return button == s_Button && Time.frameCount == s_Frame; }
-		public static bool GetMouseButtonUp(int button) { return button == s_Button && Time.frameCount == s_Frame + 1; }
+		public static bool GetMouseButton(int button) { return (button == s_Button && Time.frameCount == s_Frame) || GetKey(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonDown(int button) { return (button == s_Button && Time.frameCount == s_Frame) || GetKeyDown(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonUp(int button) { return (button == s_Button && Time.frameCount == s_Frame + 1) || GetKeyUp(KeyCode.Mouse0 + button); }
 		public static bool GetButton(string name) { return false; }
 		public static bool GetButtonDown(string name) { return false; }
 		public static bool GetButtonUp(string name) { return false; }

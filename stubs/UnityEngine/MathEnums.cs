@@ -13,6 +13,9 @@ namespace UnityEngine
 		W = 119,
 		Home = 278,
 		LeftShift = 304,
+		Mouse0 = 323,
+		Mouse1 = 324,
+		Mouse2 = 325,
 	}
 
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }

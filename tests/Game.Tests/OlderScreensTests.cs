@@ -48,10 +48,7 @@ public class OlderScreensTests
 		GameWorld.Scene("Shop");   // a cannon bought in the shop
 		System.Linq.Enumerable.First(Object.FindObjectsOfType<ShopPartBuyHandler>(), h => h.partDocNode.Name == "Cannon").OnClick();
 		ShopMain.instance.OnBuy();
-		GameWorld.Scene("Lab");
-		// nothing in the code loads the lab's unit (LabPartsView waits for it): the player's unit comes in as the battle loads it
-		((CustomUnit)LabMain.instance.unit).Init(0, Common.playerFaction);
-		EngineLoop.RunFor(0.1f);
+		GameWorld.Scene("Lab");   // with the player's unit, as the scene loads it
 		var bench = LabMain.instance.partBenchCtrl;
 		bench.transform.position = new Vector3(Screen.width / 2, Screen.height / 2);   // the bench over the unit's slot: a drag without moving
 		GameWorld.Find<LabWarehousePartHandler>().OnClick();
@@ -61,6 +58,7 @@ public class OlderScreensTests
 		bench.OnPointerUp(touch);
 		var unit = XmlOf(Path.Combine(save, "Unit", "Unit_0.xml"));
 		Assert.NotNull(unit.SelectSingleNode("/Unit/Parts/Frame/Cannon[@slot='0']"));
+		Assert.Equal(Player.currentUnitName, ((XmlElement)unit.SelectSingleNode("/Unit/Info")).GetAttribute("name"));   // as the new game named it
 
 		long money = Player.money;
 		int cost = LabMain.instance.partSelected.GetComponent<Part>().GetLevelUpCostMoney();
@@ -115,6 +113,9 @@ public class OlderScreensTests
 		Assert.Equal(7, WorldData.fleets[1].memberList.Count);
 		var house = DataUtils.LoadData<UnitHouseData>(Path.Combine(save, "Save2", "Planet", "UnitHouse_1.xml"), false, false);
 		Assert.Equal("Human-Zero", Assert.Single(house.itemList).prefabUnitName);
+		Assert.Equal(7, DataUtils.LoadData<FleetData>(Path.Combine(save, "Save2", "Fleet", "Fleet_1.xml"), false, false).memberList.Count);   // and not in the fleet
+		Input.Click(0, Vector3.zero);   // a click beside the popup menu
+		EngineLoop.RunFor(0.1f);
 		Assert.Empty(GameWorld.Errors);
 	}
 

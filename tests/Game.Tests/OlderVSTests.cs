@@ -41,5 +41,6 @@ public class OlderVSTests
 		var unit = battle.chlUnits[0][1].First.Value.unit;
 		Assert.Equal(VSWorldData.playerFleet.inUse[0], unit.unitName);
 		Assert.Equal(VSConst.battleVSmoveChannelPosX[1], unit.position.x);
+		Assert.DoesNotContain(GameWorld.Errors, e => e.Contains("VSBattleUI"));   // its hp bars read this battle's bases
 	}
 }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Xml;
 
 // 旧界面的新游戏: nothing in the first commit makes the older screens' data. On a save without it: the player's unit 0
 // from Player's current unit, PlayerData's planets, map units, player info and unit house, and the world of WorldData
@@ -16,7 +17,9 @@ public class OlderNewGame
         if (!VSUtils.IsFileExists("Unit/Unit_0"))
         {
             Directory.CreateDirectory(Common.GetSavePath() + "/Unit");
-            VSUtils.SaveToSave(PrefabUnitDefine.GetUnitDoc(Player.currentUnitName), "Unit/Unit_0");
+            var unit = (XmlDocument)PrefabUnitDefine.GetUnitDoc(Player.currentUnitName).Clone();
+            ((XmlElement)unit.SelectSingleNode("/Unit/Info")).SetAttribute("name", Player.currentUnitName);   // the name CustomUnit reads
+            VSUtils.SaveToSave(unit, "Unit/Unit_0");
         }
         string savePath = Common.GetDataPath() + "/" + saveName;
         PlayerData.playerInfo = new PlayerInfoData();

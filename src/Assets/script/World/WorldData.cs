@@ -68,7 +68,15 @@ public class WorldData
     }
     foreach (FleetData f in fleets.Values)
     {
-      DataUtils.SaveData(f, savePath + "/Fleet/Fleet_" + f.fleetId + ".xml", false);
+      SaveFleet(f);
+    }
+  }
+
+  public static void SaveFleet(FleetData f)
+  {
+    if (m_SaveName != null)
+    {
+      DataUtils.SaveData(f, Common.GetDataPath() + "/" + m_SaveName + "/Fleet/Fleet_" + f.fleetId + ".xml", false);
     }
   }
 }

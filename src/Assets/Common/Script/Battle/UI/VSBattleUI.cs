@@ -31,8 +31,8 @@ class VSBattleUI : MonoBehaviour {
     }
 
     void Update() {
-        Unit unitMy = VS2BattleMain.instance.unitBase[0];
-        Unit unitEnemy = VS2BattleMain.instance.unitBase[1];
+        Unit unitMy = VSBattleMain.instance.unitBase[0];
+        Unit unitEnemy = VSBattleMain.instance.unitBase[1];
 
         if (unitMy) imageMyHpBar.fillAmount = (float)unitMy.curHp / unitMy.hp;
         if (unitEnemy) imageEnemyHpBar.fillAmount = (float)unitEnemy.curHp / unitEnemy.hp;
