@@ -64,12 +64,12 @@ static class Program
 					Input.Click(words.Length > 3 ? int.Parse(words[3]) : 0, Point(words, 1));
 					EngineLoop.RunFor(1f);
 				}
-				else if ((words[0] == "press" || words[0] == "release") && words.Length > 1 && Enum.TryParse<KeyCode>(words[1], true, out var key))
+				else if (words[0] == "press" && words.Length > 1 && Enum.TryParse<KeyCode>(words[1], true, out var key))
 				{
-					if (words[0] == "release") Input.Release(key);
-					else Input.Press(key);
-					if (words[0] == "press" && words.Length > 2) { EngineLoop.RunFor(float.Parse(words[2], CultureInfo.InvariantCulture)); Input.Release(key); }
+					Input.Press(key);
+					if (words.Length > 2) { EngineLoop.RunFor(float.Parse(words[2], CultureInfo.InvariantCulture)); Input.Release(key); }
 				}
+				else if (words[0] == "release" && words.Length > 1 && Enum.TryParse<KeyCode>(words[1], true, out var held)) Input.Release(held);
 				else if (words[0] == "mouse" && words.Length > 2) Input.mousePosition = Point(words, 1);
 				else if (words[0] == "axis" && words.Length > 2) DalveTor.CrossPlatformInputManager.SetAxis(words[1], Mathf.Clamp(float.Parse(words[2], CultureInfo.InvariantCulture), -1f, 1f));
 				else Console.WriteLine("[player] commands: call <Script>.<Method> [args] [on <path>] [at <x> <y>] | click <x> <y> [<button>] | press <key> [<seconds>] | release <key> | mouse <x> <y> | axis <name> <value> | look [<word>] | wait <seconds> | quit");
@@ -137,8 +137,8 @@ static class Program
 			.Concat(touches.Select(g => "touch " + PathOf(g.Key.transform) + " (" + string.Join(", ", g.Select(m => m.GetType().Name)) + ")"))
 			.Concat(mapUnits.Select(m => "map " + m.type + (m.type == MapUnitsData.Type.Level ? " level " + m.levelId : "") + At(Camera.main, m.unit.transform.position)))
 			.Concat(units.Select(u => "unit " + u.name + " faction " + u.faction + " hp " + u.curHp + "/" + u.hp + At(Camera.main, u.transform.position)))
-			.Concat((world ? WorldData.fleets.Values.ToArray() : new FleetData[0]).Where(f => f.commander?.unit).Select(f => "fleet " + f.name + " faction " + f.faction + At(Camera.main, f.commander.unit.transform.position)))
-			.Concat((world ? WorldData.planets.Values.ToArray() : new PlanetData[0]).Select(p => "planet " + p.name + At(Camera.main, p.worldPosition)))
+			.Concat(WorldData.fleets.Values.Where(f => world && f.commander?.unit).Select(f => "fleet " + f.name + " faction " + f.faction + At(Camera.main, f.commander.unit.transform.position)))
+			.Concat(WorldData.planets.Values.Where(p => world).Select(p => "planet " + p.name + At(Camera.main, p.worldPosition)))
 			.Concat(areas.Select(a => "drop " + PathOf(a.transform) + At(tk2dCamera.Instance.ScreenCamera, a.transform.position)));
 		foreach (var line in lines.Where(l => word == null || l.Contains(word))) Console.WriteLine("[look] " + line);
 	}

@@ -17,7 +17,9 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-	static readonly Type[][] VSScene = { new[] { typeof(EventSystem) }, new[] { typeof(Camera), typeof(PostProcessingBehaviour), typeof(tk2dCamera) }, new[] { typeof(Image), typeof(ModalDialogCtrl) }, new[] { typeof(VSLoadingPanel) },
+	// the message boxes' holder, with the Image it dims the screen with
+	static readonly Type[] Dialog = { typeof(Image), typeof(ModalDialogCtrl) };
+	static readonly Type[][] VSScene = { new[] { typeof(EventSystem) }, new[] { typeof(Camera), typeof(PostProcessingBehaviour), typeof(tk2dCamera) }, Dialog, new[] { typeof(VSLoadingPanel) },
 		new[] { typeof(Text), typeof(AlralioTextList), typeof(AlralioErrorMsg) }, new[] { typeof(AlralioErrorLogButton) } };
 
 	static readonly Dictionary<string, Type[]> Table = new Dictionary<string, Type[]>
@@ -38,8 +40,8 @@ public static class Scenes
 		{ "VSEndless", new[] { new[] { typeof(VSEndlessStartButton) }, new[] { typeof(VSEndlessPlanetState) }, new[] { typeof(SpriteRenderer), typeof(VSEndlessNebula) },
 			new[] { typeof(VSEndlessAsteroidManager) } } },
 		{ "VSBattle", new[] { new[] { typeof(Button), typeof(VS2BattleShowHpBarButton) }, new[] { typeof(Button), typeof(VS2BattleTestWin) }, new[] { typeof(Button), typeof(VS2BattleTestSpeed) } } },
-		{ "Battle", new[] { new[] { typeof(Image), typeof(ModalDialogCtrl) } } },
-		{ "Sector", new[] { new[] { typeof(Image), typeof(ModalDialogCtrl) } } },
+		{ "Battle", new[] { Dialog } },
+		{ "Sector", new[] { Dialog } },
 	};
 	// The scripts that a scene's objects carry beside the one that the code wires them by.
 	static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>
@@ -174,9 +176,9 @@ public static class Scenes
 			foreach (Component c in UnityEngine.Object.FindObjectsOfType(pair.Key))
 				foreach (var t in pair.Value) c.gameObject.AddComponent(t);
 		if (name == "VSWorldMap") Tutorials();
-		if (name == "Lab") LabMain.instance.StartCoroutine(LabUnit());
 		if (name == "VSWorldMap")   // the hard mode button's label is its second child
 			for (int i = 0; i < 2; i++) new GameObject("Text", typeof(Text)).transform.SetParent(VSWorldMapMenuPanel.instance.buttonSwitchHardMode.transform, false);
+		if (name == "Lab") LabMain.instance.StartCoroutine(LabUnit());
 	}
 
 	// The world map: its camera's script, the mission icons under "Missions" (chapters 1..40, home, the hard mode and
