@@ -104,7 +104,7 @@ public class BuffList
 
 	public void OnAttackOn(TargetPick pick)
 	{
-		this.buffs.ForEach(delegate(Buff b)
+		new List<Buff>(this.buffs).ForEach(delegate(Buff b)
 		{
 			b.OnAttackOn(pick);
 		});

@@ -9,7 +9,8 @@ public class BattleTests
 	public void AFightOnFramesEndsWhenABaseFallsAndTheLossPaysHalfThePickups()
 	{
 		UnityEngine.Random.InitState(13);
-		var battle = GameWorld.Battle(1);
+		var battle = GameWorld.Battle(12);   // the enemy builds assassins, rogues and a Tank-position unit
+		Assert.Contains(battle.enemy1Building.unitInfos, u => VSUnitConfigDefine.Get(u.name).position == VSUnitPosition.Tank);
 		long money = VSWorldData.playerInfo.money;
 		battle.moneyBattleGet = 1000;
 		for (int i = 0; i < 60 && battle.winner == -1; i++) EngineLoop.RunFor(5f);

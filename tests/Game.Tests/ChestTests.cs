@@ -35,6 +35,8 @@ public class ChestTests
 		Assert.Empty(GameWorld.Errors);
 		Assert.Equal(1, paid);
 		Assert.Equal(slot.GetStr(), chest.desc.text);
+		Assert.DoesNotContain("%", chest.desc.text);   // its text is in the language file
+		if (slot.rewardType == 1) Assert.StartsWith(AlralioLocalization.GetCore("Unit", slot.blueprintName), chest.desc.text);   // the blueprints' own unit
 		Assert.Equal(money + (slot.rewardType == 0 ? slot.count : 0), player.money);
 		Assert.Equal(slot.rewardType == 2 ? slot.count : 0, player.fuel);
 		foreach (var p in blueprints) Assert.Equal(p.Value + (p.Key == slot.blueprintName ? slot.count : 0), VSWorldData.reserach[p.Key]);

@@ -28,7 +28,9 @@ public class EnemyAITests
 		var battle = Battle(1);
 		battle.CreateUnitPlayer0(Info("Human_Tank"), 0);          // the player: 8 | 4 | 3
 		battle.CreateUnitPlayer0(Info("Human_Tank"), 0);
-		battle.CreateUnitPlayer0(Info("Human_Tank"), 1);
+		battle.CreateUnitPlayer0(Info("Human_Fighter"), 0);
+		battle.CreateUnitPlayer0(Info("Human_Fighter"), 1);
+		battle.CreateUnitPlayer0(Info("Human_Fighter"), 1);
 		battle.CreateUnitPlayer0(Info("Human_Frigate"), 2);
 		battle.CreateUnitEnemy1(Info("Alien_Frigate"), 0);        // the enemy: 6 | 0 | 0, and a wreck that counts for nothing
 		battle.CreateUnitEnemy1(Info("Alien_Frigate"), 0);
