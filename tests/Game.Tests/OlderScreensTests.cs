@@ -29,6 +29,7 @@ public class OlderScreensTests
 		int value = ShopMain.instance.partSelected.GetComponent<Part>().GetValueWithStar();
 		ShopMain.instance.OnBuy();
 		Assert.Equal(money - value, Player.money);
+		Assert.DoesNotContain(Object.FindObjectsOfType<UnityEngine.UI.Text>(), x => x.text.Contains("%"));   // each label in the language file
 		var bought = GameWorld.Find<ShopPartSellHandler>();
 		Assert.Equal(name, bought.partDocNode.Name);
 		Assert.Contains("<" + name + " ", File.ReadAllText(Path.Combine(save, "Warehouse.xml")));
@@ -66,6 +67,7 @@ public class OlderScreensTests
 		Assert.Equal(money - cost, Player.money);
 		unit = XmlOf(Path.Combine(save, "Unit", "Unit_0.xml"));
 		Assert.Equal("2", ((XmlElement)unit.SelectSingleNode("/Unit/Parts/Frame/Cannon")).GetAttribute("level"));
+		Assert.DoesNotContain(Object.FindObjectsOfType<UnityEngine.UI.Text>(), x => x.text.Contains("%"));
 		Assert.Empty(GameWorld.Errors);
 	}
 
@@ -98,6 +100,7 @@ public class OlderScreensTests
 
 		GameWorld.Scene("Win");   // the won battle's result
 		Assert.Equal(Lang.Get("Money") + " 0", WinMain.instance.moneyText.text);   // the base rescue dropped no money
+		Assert.DoesNotContain(Object.FindObjectsOfType<UnityEngine.UI.Text>(), x => x.text.Contains("%"));
 		// what the first commit never sets up: FlyerManager's fragments, the explosion's style
 		Assert.All(GameWorld.Errors, e => Assert.Matches("CreateFragments_NoUsed|style dict no found", e));
 	}
