@@ -40,6 +40,7 @@ public static class Scenes
 		{ "VSEndless", new[] { new[] { typeof(VSEndlessStartButton) }, new[] { typeof(VSEndlessPlanetState) }, new[] { typeof(SpriteRenderer), typeof(VSEndlessNebula) },
 			new[] { typeof(VSEndlessAsteroidManager) } } },
 		{ "VSBattle", new[] { new[] { typeof(Button), typeof(VS2BattleShowHpBarButton) }, new[] { typeof(Button), typeof(VS2BattleTestWin) }, new[] { typeof(Button), typeof(VS2BattleTestSpeed) } } },
+		{ "Lab", new[] { Dialog } },
 		{ "Battle", new[] { Dialog } },
 		{ "Sector", new[] { Dialog } },
 	};

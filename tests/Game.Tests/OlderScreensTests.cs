@@ -50,6 +50,10 @@ public class OlderScreensTests
 		System.Linq.Enumerable.First(Object.FindObjectsOfType<ShopPartBuyHandler>(), h => h.partDocNode.Name == "Cannon").OnClick();
 		ShopMain.instance.OnBuy();
 		GameWorld.Scene("Lab");   // with the player's unit, as the scene loads it
+		var page = Lang.TutorialGet("Lab")[0];   // the first visit: the Lab's tutorial at its first page
+		Assert.Equal(page.title, GameObject.Find("MessageBoxTutorial/Panel/Title").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal(page.text, GameObject.Find("MessageBoxTutorial/Panel/Text").GetComponent<UnityEngine.UI.Text>().text);
+		ModalDialogCtrl.instance.Exit(MB.Ok);
 		var bench = LabMain.instance.partBenchCtrl;
 		bench.transform.position = new Vector3(Screen.width / 2, Screen.height / 2);   // the bench over the unit's slot: a drag without moving
 		GameWorld.Find<LabWarehousePartHandler>().OnClick();
@@ -68,6 +72,9 @@ public class OlderScreensTests
 		unit = XmlOf(Path.Combine(save, "Unit", "Unit_0.xml"));
 		Assert.Equal("2", ((XmlElement)unit.SelectSingleNode("/Unit/Parts/Frame/Cannon")).GetAttribute("level"));
 		Assert.DoesNotContain(Object.FindObjectsOfType<UnityEngine.UI.Text>(), x => x.text.Contains("%"));
+		typeof(Config).GetField("m_Loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		GameWorld.Scene("Lab");   // a second start: no tutorial
+		Assert.False(ModalDialogCtrl.instance.IsInShown("MessageBoxTutorial"));
 		Assert.Empty(GameWorld.Errors);
 	}
 
@@ -139,6 +146,7 @@ public class OlderScreensTests
 		var save = NewSave();
 		GameWorld.Scene("UnitEditor");
 		Assert.NotNull(UnitEditorMain.inst.myUnit.rootPart);   // the unit editor's unit is of the neutral faction 0
+		Assert.DoesNotContain(Object.FindObjectsOfType<UnityEngine.UI.Text>(), x => x.text.Contains("%"));   // its parts' names
 		File.Delete(Path.Combine(save, "Unit", "Unit_0.xml"));
 		UnitEditorMain.inst.Save();
 		Assert.NotNull(XmlOf(Path.Combine(save, "Unit", "Unit_0.xml")).SelectSingleNode("/Unit/Parts/Frame"));
