@@ -41,6 +41,7 @@ public static class Scenes
 			new[] { typeof(VSEndlessAsteroidManager) } } },
 		{ "VSBattle", new[] { new[] { typeof(Button), typeof(VS2BattleShowHpBarButton) }, new[] { typeof(Button), typeof(VS2BattleTestWin) }, new[] { typeof(Button), typeof(VS2BattleTestSpeed) } } },
 		{ "Lab", new[] { Dialog } },
+		{ "UnitEditor", new[] { new[] { typeof(Dropdown), typeof(UnitEditorWarehousePartTypeDropdown) } } },
 		{ "Battle", new[] { Dialog } },
 		{ "Sector", new[] { Dialog } },
 	};
@@ -180,6 +181,11 @@ public static class Scenes
 		if (name == "VSWorldMap")   // the hard mode button's label is its second child
 			for (int i = 0; i < 2; i++) new GameObject("Text", typeof(Text)).transform.SetParent(VSWorldMapMenuPanel.instance.buttonSwitchHardMode.transform, false);
 		if (name == "Lab") LabMain.instance.StartCoroutine(LabUnit());
+		if (name == "UnitEditor")   // the warehouse's part type list runs its script when picked
+		{
+			var types = UnityEngine.Object.FindObjectOfType<UnitEditorWarehousePartTypeDropdown>();
+			types.GetComponent<Dropdown>().onValueChanged.AddListener(types.OnValueChanged);
+		}
 	}
 
 	// The world map: its camera's script, the mission icons under "Missions" (chapters 1..40, home, the hard mode and

@@ -75,6 +75,11 @@ public class OlderScreensTests
 		typeof(Config).GetField("m_Loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		GameWorld.Scene("Lab");   // a second start: no tutorial
 		Assert.False(ModalDialogCtrl.instance.IsInShown("MessageBoxTutorial"));
+		LabMain.instance.OnHelpClick();   // the help box: what each kind of slot takes
+		Assert.Equal(Lang.Get("LabText", "HelpText"), GameObject.Find("TextHelp").GetComponent<UnityEngine.UI.Text>().text);
+		foreach (Transform slot in GameObject.Find("SlotExplain").transform)
+			Assert.Equal(Lang.Get("SlotEnable", slot.name), slot.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.DoesNotContain(Object.FindObjectsOfType<UnityEngine.UI.Text>(), x => x.text.Contains("%"));
 		Assert.Empty(GameWorld.Errors);
 	}
 
@@ -144,9 +149,20 @@ public class OlderScreensTests
 	public void TheUnitEditorShowsThePlayersUnitAndSavesIt()
 	{
 		var save = NewSave();
+		Random.InitState(3);
+		GameWorld.Scene("Shop");   // an engine (a base) bought in the shop, with a characteristic
+		System.Linq.Enumerable.First(Object.FindObjectsOfType<ShopPartBuyHandler>(), h => h.partDocNode.Name == "Engine" && h.partDocNode["Characteristics"] != null).OnClick();
+		ShopMain.instance.OnBuy();
+		PlayerData.Clear();   // a new start: nothing in the game opens the unit editor, the player starts it
 		GameWorld.Scene("UnitEditor");
 		Assert.NotNull(UnitEditorMain.inst.myUnit.rootPart);   // the unit editor's unit is of the neutral faction 0
-		Assert.DoesNotContain(Object.FindObjectsOfType<UnityEngine.UI.Text>(), x => x.text.Contains("%"));   // its parts' names
+		var types = GameWorld.Find<UnitEditorWarehousePartTypeDropdown>().GetComponent<UnityEngine.UI.Dropdown>();
+		types.value = types.options.FindIndex(o => o.text == Lang.Get("PartType", "Base"));   // the warehouse's bases
+		var engine = GameWorld.Find<UnitEditorWarehousePartHandler>();
+		Assert.Equal("Engine", engine.partDocNode.Name);
+		engine.OnPress(true);
+		Assert.NotEqual(0, UnitEditorUI.inst.warehousePartInfoShow.infoContent.transform.childCount);   // its characteristic
+		Assert.DoesNotContain(Object.FindObjectsOfType<UnityEngine.UI.Text>(), x => x.text.Contains("%"));   // its parts' names, the engine's info
 		File.Delete(Path.Combine(save, "Unit", "Unit_0.xml"));
 		UnitEditorMain.inst.Save();
 		Assert.NotNull(XmlOf(Path.Combine(save, "Unit", "Unit_0.xml")).SelectSingleNode("/Unit/Parts/Frame"));
