@@ -73,6 +73,7 @@ public class AlralioAudioPlayer : MonoBehaviour
             }
             else
             {
+                source.volume = dstVolumn;
                 source.Play();
                 state = State.Playing;
             }
