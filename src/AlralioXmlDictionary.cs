@@ -134,7 +134,7 @@ public class AlralioXmlDictionary_Item<TValue> : Dictionary<string, TValue>, IXm
 public class AlralioXmlDictionary_ItemValue : Dictionary<string, string>, IXmlSerializable
 {
 	[XmlType( "Item" )]
-	private class Item
+	public class Item
 	{
 		[XmlAttribute]
 		public string name;
