@@ -58,7 +58,6 @@ public class AlralioTextList : MonoBehaviour
         string t = string.Empty;
         while(n != null)
         {
-            n.Value.timer -= Time.deltaTime;
             if(n.Value.colorful)
             {
                 t += "<color=#" + ColorToHexStr(n.Value.color) + ">" + n.Value.text + "</color>\n";

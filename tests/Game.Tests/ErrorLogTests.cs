@@ -21,6 +21,8 @@ public class ErrorLogTests
 		string log = Path.Combine(save, "error.log");
 		Assert.Contains("the engine broke", File.ReadAllText(log));
 		Assert.DoesNotContain("only a line", File.ReadAllText(log));
+		EngineLoop.RunFor(2f);
+		Assert.Contains("the engine broke", GameWorld.Find<AlralioErrorMsg>().GetComponent<Text>().text);   // on the screen for its 3 s
 
 		button.OnPointerDown(null);
 		EngineLoop.RunFor(1f);
