@@ -51,10 +51,13 @@ public class BattleTests
 		var battle = GameWorld.Battle(1);
 		long money = VSWorldData.playerInfo.money;
 		int reward = VSConst.GetMisssionRewardBase(1, false);
+		battle.CreateItemDrop(Vector3.zero, VSItemType.Money, 100);
+		EngineLoop.RunFor(1.5f);
 		battle.BaseDestroy(battle.unitBase[1]);
 		EngineLoop.RunFor(2f);
 		Assert.Equal(0, battle.winner);
-		Assert.Equal(money + reward + reward / 2 + reward / 2, VSWorldData.playerInfo.money);   // base, turrets alive, in time
+		Assert.Equal(100, battle.moneyBattleGet);   // the box left on the field is picked up at the win
+		Assert.Equal(money + reward + reward / 2 + reward / 2 + 100, VSWorldData.playerInfo.money);   // base, turrets alive, in time
 		Assert.True(VSWorldData.missionPass.IsPass(1, -1));
 	}
 

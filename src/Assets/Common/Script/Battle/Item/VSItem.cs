@@ -98,7 +98,7 @@ public class VSItem : MonoBehaviour, IPointerDownHandler
                 "oncomplete", "_OnCompleteDispear"));
         }
 
-        if (VS2BattleMain.instance.isGameStop && VS2BattleMain.instance.winner == 0)
+        if (VS2BattleMain.instance.isGameStop && VS2BattleMain.instance.winner == 0 && !dispear)
         {
             dispear = true;
             iTween.Stop(gameObject);
