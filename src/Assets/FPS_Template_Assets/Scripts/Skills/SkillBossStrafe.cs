@@ -44,7 +44,7 @@ public class SkillBossStrafe : Skill
     {
         for (int i = 0; i < firePoints.Count; i++)
         {
-            float dA = 90 / (attackCount - 1);
+            float dA = 90f / Mathf.Max(attackCount - 1, 1);
             float startAngle = VSUtils.DirToAngle(firePoints[i].up);
             for (int ioo = 0; ioo < attackCount; ioo++)
             {
@@ -59,7 +59,7 @@ public class SkillBossStrafe : Skill
                 }
                 float curAngle = startAngle - 45f + dA * j;
 
-                VS2BattleMain.instance.StartCoroutine(_FireOne(duration / (attackCount - 1) * ioo, firePoints[i], j, VSUtils.AngleToDir(curAngle)));
+                VS2BattleMain.instance.StartCoroutine(_FireOne(duration / Mathf.Max(attackCount - 1, 1) * ioo, firePoints[i], j, VSUtils.AngleToDir(curAngle)));
             }
         }
 
@@ -72,7 +72,7 @@ public class SkillBossStrafe : Skill
 
         if (unit != null && t != null)
         {
-            float dD = 160 / (attackCount - 1);
+            float dD = 160f / Mathf.Max(attackCount - 1, 1);
             Vector3 startPosition = t.position + t.right * (80f - idx * dD);
 
             FlyerManager.CreateBullet(flyerTypeName, dir, startPosition, unit, attackInfo);
