@@ -179,6 +179,10 @@ public class AttackInfo
 		{
 			this._LoadPartAdd(levelUpAdd, starUpAdd, part);
 		}
+		else
+		{
+			this._LoadAdd(null, null, 0, 0);
+		}
 		this.aoeEffect = VSUtils.ReadAttrStr(node, "aoeEffect", string.Empty);
 		this.hitEffect = VSUtils.ReadAttrStr(node, "hitEffect", string.Empty);
 		this.damageType = VSUtils.ReadAttrEnum<DamageType>(node, "damageType", damageType);
@@ -589,7 +593,7 @@ public class AttackInfo
 		}
 		if (pick.unit != null)
 		{
-			bool isBack = false;
+			bool isBack = AttackInfo.IsAttackBack(attackDir, pick.unit);
 			if (num > 0)
 			{
 				num2 = num;
@@ -640,7 +644,7 @@ public class AttackInfo
 		}
 		if (pick.unit != null)
 		{
-			bool isBack = false;
+			bool isBack = AttackInfo.IsAttackBack(attackDir, pick.unit);
 			if (num > 0)
 			{
 				num2 = num;
