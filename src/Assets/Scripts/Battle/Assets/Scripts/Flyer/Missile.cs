@@ -127,7 +127,7 @@ public class Missile : Bullet
         else if (m_Info.missileType == MissileType.GuideAuto)
         {
             float f = Time.deltaTime * m_Info.speed;
-            if (m_Dest == null)
+            if (m_Dest == null && channel >= 0)
             {
                 _FindDest();
             }
