@@ -93,6 +93,7 @@ public class VSEndless : MonoBehaviour
                 Destroy(_units[i].gameObject);
             }
             _units.Clear();
+            _unitsDest.Clear();
             BuildUnit();
         }
     }
