@@ -23,6 +23,8 @@ public class VSMissionPirate : MonoBehaviour {
 			else
 			gameObject.SetActive(true);
 		}
+		else
+			gameObject.SetActive(true);
 		
 		if (!showMB && !VSConfig.isHard)
 		{
