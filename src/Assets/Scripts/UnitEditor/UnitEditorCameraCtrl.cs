@@ -24,7 +24,8 @@ public class UnitEditorCameraCtrl : MonoBehaviour
 	{
 		if (Input.touchCount == 1) {
 			if (Input.GetTouch (0).phase == TouchPhase.Moved) {
-				var p = Camera.main.ScreenToWorldPoint (Input.GetTouch (0).deltaPosition);
+				var touch = Input.GetTouch (0);
+				var p = Camera.main.ScreenToWorldPoint (touch.position - touch.deltaPosition) - Camera.main.ScreenToWorldPoint (touch.position);
 				p.z = 0;
 				Camera.main.transform.position += p;
 			}
