@@ -62,6 +62,16 @@ public class UnitEditorUnitPartRotateCtrl : MonoBehaviour
 
 	void OnDestroy ()
 	{
+		StdButton btn = UnitEditorUI.inst.unitPartOperPlan.btnOperRotateR1;
+		if (btn) {
+			EventTriggerListener.Get (btn.gameObject).onDown -= OnClickDown1;
+			EventTriggerListener.Get (btn.gameObject).onUp -= OnClickUp1;
+		}
+		btn = UnitEditorUI.inst.unitPartOperPlan.btnOperRotateL1;
+		if (btn) {
+			EventTriggerListener.Get (btn.gameObject).onDown -= OnClickDown1;
+			EventTriggerListener.Get (btn.gameObject).onUp -= OnClickUp1;
+		}
 		Destroy (GetComponent<EventTriggerListener> ());
 	}
 
