@@ -250,6 +250,7 @@ class METutorial : MissionEvent
             _timer -= Time.deltaTime;
             if(_timer <= 0)
             {                
+                _state ++;
                 VSConfig.tutorialBattle = false;
                 VSGameSetting.instance.firstPlay = false;
                 VSGameSetting.Save();
