@@ -101,7 +101,7 @@ public class ListView : MonoBehaviour {
 		lvi.listView = this;
 		m_Items.Add(lvi);
 
-		_ResizeVerticalContent(viewItem);
+		if (m_GridLayout) _ResizeGridContent(viewItem); else _ResizeVerticalContent(viewItem);
 
 		return lvi;
 	}
@@ -131,7 +131,7 @@ public class ListView : MonoBehaviour {
 		lvi.listView = this;
 		m_Items.Add(lvi);
 
-		_ResizeVerticalContent(listItem);
+		if (m_GridLayout) _ResizeGridContent(listItem); else _ResizeVerticalContent(listItem);
 
 		return lvi;
 	}
@@ -150,7 +150,7 @@ public class ListView : MonoBehaviour {
             _ResizeVerticalContent(button);
         }
 
-		GetComponent<ScrollRect>().normalizedPosition = new Vector2(1, 1);
+		if (GetComponent<ScrollRect>()) GetComponent<ScrollRect>().normalizedPosition = new Vector2(1, 1);
 	}
 
 	/// <param name="button">Button.</param>
