@@ -197,7 +197,7 @@ public class AttackUtils
         }
         else if (targetPotential != null)
         {
-            found.target = target;
+            found.targetPotential = targetPotential;
         }
 
         return found;
