@@ -51,6 +51,7 @@ public class Bullet : MonoBehaviour, IBullet, IDodagable
         }
 
         m_DestroySelf = false;
+        m_Dodaged = false;
 
         if (!firstInit)
         {
