@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 public class CharacteristicsList
@@ -211,7 +212,11 @@ public class CharacteristicsList
             if (e2.HasAttribute("remark")) remark = e2.GetAttribute("remark");
             if (e2.HasAttribute("scope")) s = Characteristics.ScopeFromStr(e2.GetAttribute("scope"));
             float v = 0;
-            if (e2.HasAttribute("value")) v = float.Parse(e2.GetAttribute("value"));
+            if (e2.HasAttribute("value"))
+            {
+                string str = e2.GetAttribute("value");
+                if (!float.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out v)) v = float.Parse(str);
+            }
             this.charList.Add(new Characteristics(provider, t, v, s, remark));
         }
     }
@@ -225,7 +230,7 @@ public class CharacteristicsList
         {
             if (c.provider != provider) continue;
             XmlElement charElem = doc.CreateElement(c.type.ToString());
-            charElem.SetAttribute("value", c.value.ToString());
+            charElem.SetAttribute("value", c.value.ToString(CultureInfo.InvariantCulture));
             charElem.SetAttribute("remark", c.remark);
             charElem.SetAttribute("scope", c.scope.ToString());
             charsNode.AppendChild(charElem);
