@@ -26,7 +26,8 @@ class iTweenPlayer : MonoBehaviour
     {
         played = true;
         this.counter = counter;
-        counter.count++;
+        if (type != iTweenType.Color)
+            counter.count++;
 
         if (type == iTweenType.Rotate)
         {
