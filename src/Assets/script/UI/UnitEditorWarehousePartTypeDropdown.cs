@@ -20,6 +20,11 @@ public class UnitEditorWarehousePartTypeDropdown : MonoBehaviour
     public void OnValueChanged(int index)
     {
         string str = GetComponent<Dropdown>().captionText.text;
+        foreach (string n in new string[] { PartType.Weapon.ToString(), PartType.Module.ToString(), PartType.Base.ToString(),
+            ExtendSubType.Command.ToString(), ExtendSubType.Thruster.ToString(), ExtendSubType.Structure.ToString(), ExtendSubType.Decorate.ToString() })
+        {
+            if (Lang.Get("PartType", n) == str) { str = n; break; }
+        }
         if (str == PartType.Weapon.ToString()
             || str == PartType.Module.ToString()
             || str == PartType.Base.ToString())
