@@ -39,6 +39,7 @@ public class UnitMemberAI : MonoBehaviour {
 		commanderUnit = fleetData.commander.unit;
 	}
 	void Update() {
+		m_InFollowSpeedSync = false;
 		OrderUpdate_FreeAttack();
 		if (!m_InFollowSpeedSync && m_FollowSpeedAdjust < -0.001f) {
 			unit.engine.moveSpeedBuffAdd -= m_FollowSpeedAdjust;
@@ -153,8 +154,9 @@ public class UnitMemberAI : MonoBehaviour {
                     EngineInfo leaderEng = commanderUnit.engine;
                     EngineInfo engInfo = unit.engine;
                     if (engInfo.moveSpeedBuffed > leaderEng.moveSpeedBuffed) {
-                        m_FollowSpeedAdjust = leaderEng.moveSpeedBuffed - engInfo.moveSpeedBuffed;
-                        engInfo.moveSpeedBuffAdd += m_FollowSpeedAdjust;
+                        float speedAdjust = leaderEng.moveSpeedBuffed - engInfo.moveSpeedBuffed;
+                        m_FollowSpeedAdjust += speedAdjust;
+                        engInfo.moveSpeedBuffAdd += speedAdjust;
                         m_InFollowSpeedSync = true;
                     }
                 } else {
