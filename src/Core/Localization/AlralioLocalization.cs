@@ -63,7 +63,7 @@ public class AlralioLocalization
         strTmp = System.Text.RegularExpressions.Regex.Replace(strTmp, @"\[color=(.+?)\]", "<color=$1>");
         strTmp = System.Text.RegularExpressions.Regex.Replace(strTmp, @"\[c=(.+?)\]", "<color=$1>");
         strTmp = System.Text.RegularExpressions.Regex.Replace(strTmp, @"\[size=([0-9]+)\]", "<size=$1>");
-        strTmp = System.Text.RegularExpressions.Regex.Replace(strTmp, @"\[cs=(.+)\]", "<color=white>");
+        strTmp = System.Text.RegularExpressions.Regex.Replace(strTmp, @"\[cs=(.+?)\]", "<color=white>");
 
         strTmp = strTmp.Replace("[[", "[");
         strTmp = strTmp.Replace("]]", "]");
@@ -376,7 +376,7 @@ public class AlralioLocalization
                     {
                         typeLoad = node.Name;
                         langDict.Add(node.Name, new Dictionary<string, string>());
-                        foreach(XmlElement item in node.ChildNodes)
+                        foreach(XmlElement item in node.SelectNodes("*"))
                         {
                             nameLoad = item.Name;
                             try
@@ -402,6 +402,10 @@ public class AlralioLocalization
                     }
 
                     m_LangDicts.Add(langDict);
+                }
+                else
+                {
+                    m_LangDicts.Add(new Dictionary<string, Dictionary<string, string>>());
                 }
             }
         }
