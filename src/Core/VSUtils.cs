@@ -340,7 +340,7 @@ public static class VSUtils
 	{
 		if (e != null && e.HasAttribute(name))
 		{
-			return float.Parse(e.GetAttribute(name));
+			return float.Parse(e.GetAttribute(name), CultureInfo.InvariantCulture);
 		}
 		return defaultValue;
 	}
