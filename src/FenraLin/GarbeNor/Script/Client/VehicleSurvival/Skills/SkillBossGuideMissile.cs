@@ -45,7 +45,7 @@ public class SkillBossGuideMissile : Skill
             }
             else
             {
-                float time = duration / (firePoints.Count - 1);
+                float time = firePoints.Count > 1 ? duration / (firePoints.Count - 1) : 0F;
                 for (int j = 0; j < firePoints.Count; ++j)
                 {
                     VS2BattleMain.instance.StartCoroutine(_CreateOneMissiles(time, j));
@@ -63,7 +63,7 @@ public class SkillBossGuideMissile : Skill
                     Vector3 position = firePoints2[j].position;
                     info.attackDistance *= UnityEngine.Random.Range(0.8F, 1.2F);
                     float min = info.rotateSpeed * 0.8f;
-                    float l = (info.rotateSpeed * 0.4f) / firePoints.Count;
+                    float l = (info.rotateSpeed * 0.4f) / firePoints2.Count;
                     if (angleDiff)
                     {
                         info.rotateSpeed = min + l * j;
@@ -73,7 +73,7 @@ public class SkillBossGuideMissile : Skill
             }
             else
             {
-                float time = duration / (firePoints2.Count - 1);
+                float time = firePoints2.Count > 1 ? duration / (firePoints2.Count - 1) : 0F;
                 for (int j = 0; j < firePoints2.Count; ++j)
                 {
                     VS2BattleMain.instance.StartCoroutine(_CreateOneMissiles2(time, j));
@@ -108,7 +108,7 @@ public class SkillBossGuideMissile : Skill
             Vector3 position = firePoints2[idx].position;
             info.attackDistance *= UnityEngine.Random.Range(0.8F, 1.2F);
             float min = info.rotateSpeed * 0.8f;
-            float l = (info.rotateSpeed * 0.4f) / firePoints.Count;
+            float l = (info.rotateSpeed * 0.4f) / firePoints2.Count;
             if (angleDiff)
             {
                 info.rotateSpeed = min + l * idx;
