@@ -34,6 +34,11 @@ public class VSUnitPickButton : MonoBehaviour
     {
         VSAudioPlayer.PlayOneShot(VSAudio.UIButtonClick);
 
+        if (!this.enableClick)
+        {
+            return;
+        }
+
         VSFleetUIEvent.onItemChange(this.source);
 
         if (ModalDialogCtrl.instance != null)
