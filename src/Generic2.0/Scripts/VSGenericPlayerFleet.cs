@@ -31,7 +31,7 @@ internal class VSGenericPlayerFleet
 		{
 			for (int i = 0; i < VSWorldData.playerFleet.unitInfos.Count; i++)
 			{
-				bool flag = i == VSWorldData.playerFleet.unitInfos.Count - 1 && VSWorldData.playerFleet.unitInfos.Count - 1 == VSGenericPlayerFleet.units.Count;
+				bool flag = i >= VSGenericPlayerFleet.units.Count;
 				if (flag || VSWorldData.playerFleet.unitInfos[i].name != VSGenericPlayerFleet.units[i].unitName)
 				{
 					VSPlayerUnitInfo vsplayerUnitInfo = VSWorldData.playerFleet.unitInfos[i];
@@ -50,7 +50,7 @@ internal class VSGenericPlayerFleet
 		{
 			for (int j = 0; j < VSWorldData.playerFleet.turrets.Count; j++)
 			{
-				bool flag2 = j == VSWorldData.playerFleet.turrets.Count - 1 && VSWorldData.playerFleet.turrets.Count - 1 == VSGenericPlayerFleet.turrets.Count;
+				bool flag2 = j >= VSGenericPlayerFleet.turrets.Count;
 				if (flag2 || VSWorldData.playerFleet.turrets[j] != VSGenericPlayerFleet.turrets[j].unitName)
 				{
 					string unitName = VSWorldData.playerFleet.turrets[j];
@@ -69,7 +69,7 @@ internal class VSGenericPlayerFleet
 		{
 			for (int k = 0; k < VSWorldData.playerFleet.skills.Count; k++)
 			{
-				bool flag3 = k == VSWorldData.playerFleet.skills.Count - 1 && VSWorldData.playerFleet.skills.Count - 1 == VSGenericPlayerFleet.skills.Count;
+				bool flag3 = k >= VSGenericPlayerFleet.skills.Count;
 				if (flag3 || VSWorldData.playerFleet.skills[k] != VSGenericPlayerFleet.skills[k])
 				{
 					VSGenericPlayerFleet.skills.Insert(k, VSWorldData.playerFleet.skills[k]);
