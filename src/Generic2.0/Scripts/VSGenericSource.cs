@@ -136,6 +136,10 @@ public class VSGenericSource : MonoBehaviour
 
 	public static bool operator ==(VSGenericSource x, VSGenericSource y)
 	{
+		if ((UnityEngine.Object)x == null || (UnityEngine.Object)y == null)
+		{
+			return (UnityEngine.Object)x == (UnityEngine.Object)y;
+		}
 		if (x.type != y.type)
 		{
 			return false;
@@ -157,6 +161,10 @@ public class VSGenericSource : MonoBehaviour
 
 	public static bool operator !=(VSGenericSource x, VSGenericSource y)
 	{
+		if ((UnityEngine.Object)x == null || (UnityEngine.Object)y == null)
+		{
+			return (UnityEngine.Object)x != (UnityEngine.Object)y;
+		}
 		if (x.type != y.type)
 		{
 			return true;
