@@ -85,7 +85,7 @@ public class LevelMapMain : MonoBehaviour
 					mapUnit.unit.gameObject.AddComponent<LevelMapUnitCtrl>().Init(mapUnit);
 				}
 				var mapUnitSectorPos = SectorPosition.Get(mapUnit.unit.transform.position);
-				if(mapUnitSectorPos == playerSectorPos)
+				if(m_Async == null && mapUnitSectorPos == playerSectorPos)
 				{
 					GobalVar.playerEnterSector = mapUnitSectorPos;
 					GobalVar.battleMapUnit = mapUnit;
