@@ -213,7 +213,7 @@ public class StateMachine<T, E>
 
                 if (m_StateDict[info.nextState].enterState != null)
                 {
-                    m_StateDict[info.nextState].enterState(m_CurState, target, default(E));
+                    m_StateDict[info.nextState].enterState(m_CurState, info.nextState, default(E));
                 }
 
                 m_CurState = info.nextState;
