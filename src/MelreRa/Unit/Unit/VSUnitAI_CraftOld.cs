@@ -54,11 +54,12 @@ public class VSUnitAI_CraftOld : VSUnitAI
 			return false;
 		}
 
-		if (firstIn)
+		if (firstIn || _r == 0f)
 		{
 			if (_carrier.attackTargetUnit == null)
 			{
 				transform.position += transform.up * unit.engine.moveSpeed * Time.deltaTime;
+				_r = 0f;
 				return true;
 			}
 
@@ -151,6 +152,10 @@ public class VSUnitAI_CraftOld : VSUnitAI
 
 	protected bool CmdUpdate_Return (Cmd cmd, bool firstIn)
 	{
+		if (_carrier == null || _carrier.unit == null)
+		{
+			return false;
+		}
 		Vector3 craftPos = transform.position;
 		Vector3 carrierPos = _carrier.transform.position;
 
