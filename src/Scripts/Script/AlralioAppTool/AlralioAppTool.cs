@@ -108,7 +108,7 @@ public class AlralioAppTool
                 AnalyticsEvent(AlralioAnalyticsServerInterface.Event_Ads_Banner_Show, index, adsName);
             };
             info.onInterstitialClick += (string adsName, int index) => {
-                AnalyticsEvent(AlralioAnalyticsServerInterface.Event_Ads_Banner_Click, index, adsName);
+                AnalyticsEvent(AlralioAnalyticsServerInterface.Event_Ads_Interstitial_Click, index, adsName);
             };
             info.onInterstitialLoadFail += (string adsName, int index, string errorMsg) => {
                 AnalyticsEvent(AlralioAnalyticsServerInterface.Event_Ads_Interstitial_LoadFail, index, adsName);
@@ -124,7 +124,7 @@ public class AlralioAppTool
                 AnalyticsEvent(AlralioAnalyticsServerInterface.Event_Ads_RewardedVideo_Click, index, adsName);
             };
             info.onRewardedVideoLoadFail += (string adsName, int index, string errorMsg) => {
-                AnalyticsEvent(AlralioAnalyticsServerInterface.Event_Ads_Interstitial_LoadFail, index, adsName);
+                AnalyticsEvent(AlralioAnalyticsServerInterface.Event_Ads_RewardedVideo_LoadFail, index, adsName);
                 if (_rewardedVideoLoadFail != null)
                 {
                     _rewardedVideoLoadFail.Invoke(errorMsg);
@@ -550,7 +550,7 @@ public class AlralioAppTool
     /// <param name="count"></param>
 	static public void AnalyticsItemUse(string itemName, int count = 1)
 	{
-		AnalyticsEvent (AlralioAnalyticsServerInterface.Event_Item_Use, 1, itemName);
+		AnalyticsEvent (AlralioAnalyticsServerInterface.Event_Item_Use, count, itemName);
 	}
 	//===================================================================================
 	//IAP内购
