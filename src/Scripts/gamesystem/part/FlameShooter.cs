@@ -16,7 +16,7 @@ public class FlameShooter : Weapon {
         m_Info.weaponType = WeaponType.Flame;
 
         // appearance change
-        if (Common.factions[m_myUnit.faction].defaultPartLooks != 0) {
+        if (m_myUnit && Common.factions[m_myUnit.faction].defaultPartLooks != 0) {
             string newType = StyleDefine.HasProtoLookFlyer(m_myUnit.style, this.bulletType, Common.factions[m_myUnit.faction].defaultPartLooks);
             if (newType != string.Empty)
                 this.bulletType = newType;
