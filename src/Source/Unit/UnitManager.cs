@@ -52,12 +52,14 @@ public class UnitManager
 		m_Recycle = new Dictionary<string, LinkedList<GameObject>>();
 		m_RecycleDelay = new LinkedList<RecycleDelayItem>();
 
-		if (GameObject.Find("Units") == null)
+		m_UnitNode = GameObject.Find("Units");
+		if (m_UnitNode == null)
 		{
 			m_UnitNode = new GameObject("Units");
 		}
 		
-		if (GameObject.Find("UnitsRecycle") == null)
+		m_RecycleNode = GameObject.Find("UnitsRecycle");
+		if (m_RecycleNode == null)
 		{
 			m_RecycleNode = new GameObject("UnitsRecycle");
 		}
