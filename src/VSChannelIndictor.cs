@@ -16,6 +16,7 @@ public class VS2ChannelIndictor : MonoBehaviour
             show = true;
             GetComponent<SpriteRenderer>().enabled = true;
             GetComponent<SpriteRenderer>().color = VSUtils.Alpha(isPlayer0 ? colorPlayer : colorEnemy, GetComponent<SpriteRenderer>().color.a);
+            iTween.Stop(gameObject);
             iTween.ValueTo(gameObject, iTween.Hash("from", GetComponent<SpriteRenderer>().color.a, "to", orignAlpha, "time", 0.5f, "onupdate", "_OnUpdateAlpha"));
         }
     }
