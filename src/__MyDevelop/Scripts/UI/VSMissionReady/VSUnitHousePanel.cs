@@ -44,6 +44,7 @@ public class VSUnitHousePanel : MonoBehaviour
         GameObject go = GameObject.Instantiate<GameObject>(mpGridSlotType);
         go.transform.SetParent(content);
         go.transform.localScale = new Vector3(1, 1, 1);
+        go.name = unitName;
 
         if(!VSWorldData.playerFleet.IsInUse(unitName))//有装备则无UI显示
         {
