@@ -29,7 +29,7 @@ public class SkillBossMissileSector : Skill
 	{
         for (int i = 0; i < firePoints.Count; i++)
         {
-            float time = duration / (circleCount - 1);
+            float time = duration / Mathf.Max(1, circleCount - 1);
 
             for (int j = 0; j < circleCount; j++)
             {
@@ -44,7 +44,7 @@ public class SkillBossMissileSector : Skill
     IEnumerator _CreateOneMissiles(Transform firePoint, float time, int circle, int idx)
     {
         AttackInfo info = attackInfo.Copy();
-        float cirleTime = duration / (circleCount - 1);
+        float cirleTime = duration / Mathf.Max(1, circleCount - 1);
         yield return new WaitForSeconds(UnityEngine.Random.Range(time, time + cirleTime * 0.25f));
         if (unit != null)
         {
