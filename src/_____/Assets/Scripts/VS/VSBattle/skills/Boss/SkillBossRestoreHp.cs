@@ -12,6 +12,7 @@ public class SkillBossRestoreHp : Skill
     public float timer = 1;
 	protected override void OnEndCast()
 	{
+        if(glow != null)
         glow.GlowEnd(0.5f);
         flame.ChangeNormalFlame();
     }
@@ -21,8 +22,10 @@ public class SkillBossRestoreHp : Skill
         totalRecover = unit.hp * hpRecoverPercent / 100.0f;
         _duration = duration;
         if(glow != null)
+        {
         glow.GlowStart(0.5f);
         glow.Glow(10.5f);
+        }
         flame.ChangeSuperFlame();
     }
 		
@@ -49,6 +52,7 @@ public class SkillBossRestoreHp : Skill
     protected override void OnReinit()
     {
         glow = unit.GetComponent<UnitGlow>();
+        if(glow != null)
         glow.GlowEnd(0.1f);
         flame = unit.GetComponent<DoubleFlameShooter>();
     }
