@@ -103,7 +103,7 @@ public class LabMain : MonoBehaviour
             ShowInfor();
         }
 
-        m_MyUnit.rootPart.EnableSlotHitSprite(m_PartSelected.GetComponent<Part>());
+        m_MyUnit.rootPart.EnableSlotHitSprite(m_PartSelected != null ? m_PartSelected.GetComponent<Part>() : null);
     }
 
     public void OnRemovePart()
