@@ -62,6 +62,20 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void TheEnemyBasesMissileCircleFiresAtThePlayersUnits()
+	{
+		UnityEngine.Random.InitState(3);
+		var battle = GameWorld.Battle(30);   // the enemy's skill: BaseAOEMissleCircle, of one circle
+		for (int i = 0; i < 300 && battle.enemy1Skill.GetSkillState() == SkillState.Ready; i++)
+		{
+			battle.player0Building.CreateUnit(0, 1);
+			EngineLoop.RunFor(0.1f);
+		}
+		EngineLoop.RunFor(0.2f);
+		Assert.Contains(FlyerManager.m_FlyerNodeGO.transform.Cast<Transform>(), t => t.gameObject.activeSelf && t.name.StartsWith("Flyer_PositionAOEMissile"));
+	}
+
+	[Fact]
 	public void AUnitBuiltByThePlayerGoesUpItsChannelAndHitsTheEnemyInRange()
 	{
 		UnityEngine.Random.InitState(13);

@@ -18,7 +18,7 @@ public class SkillBaseAOEMissleCircle : BaseSkill
 
     protected override void OnStartCast()
     {
-        float time = duration/(circleCount-1);
+        float time = circleCount > 1 ? duration/(circleCount-1) : 0f;
 
         for (int idx = 0; idx < circleCount; ++idx)
         {
@@ -32,7 +32,7 @@ public class SkillBaseAOEMissleCircle : BaseSkill
     {
         AttackInfo info = this.attackInfo.Copy();
 
-        float cirleTime = duration / (circleCount - 1);
+        float cirleTime = circleCount > 1 ? duration / (circleCount - 1) : 0f;
         yield return new WaitForSeconds(UnityEngine.Random.Range(time, time+0.1f * cirleTime));
 
         Vector3 pos = Vector3.zero;
