@@ -151,6 +151,7 @@ public class PlayerUnit : CustomUnit
                 curFluxCoolable = 0;
                 if (m_Overload)
                 {
+                    m_SkillOverload.Cancel();
                     m_Overload = false;
                 }
             }
