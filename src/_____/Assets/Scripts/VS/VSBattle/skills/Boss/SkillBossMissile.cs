@@ -56,7 +56,7 @@ public class SkillBossMissile : Skill
             }
             else
             {
-                float time = duration / (firePoints.Count - 1);
+                float time = firePoints.Count > 1 ? duration / (firePoints.Count - 1) : 0f;
 
                 for (int i = 0; i < firePoints.Count; i++)
                 {
@@ -89,7 +89,7 @@ public class SkillBossMissile : Skill
             }
             else
             {
-                float time = duration / (firePoints2.Count - 1);
+                float time = firePoints2.Count > 1 ? duration / (firePoints2.Count - 1) : 0f;
 
                 for (int i = 0; i < firePoints2.Count; i++)
                 {
