@@ -272,6 +272,7 @@ public class VSMainMenu : MonoBehaviour
 				DestroyObject(_units[i].gameObject);
 			}
 			_units.Clear();
+			_unitsDest.Clear();
 			BuildUnit();
 			
 		}
