@@ -241,6 +241,9 @@ public class VSUnitAI_Craft : VSUnitAI_Summoned {
     }
 
     protected bool CmdUpdate_Return(VSUnitAI.Cmd cmd, bool firstIn) {
+        if (_summoner == null || _summoner.unit == null) {
+            return false;
+        }
         var p = transform.position;
         var destPos = _summoner.transform.position;
         var offSet = _summoner.transform.position - transform.position;
