@@ -292,8 +292,8 @@ public class PartDefine
                 }
                 else if (drop.HasAttribute("min") && drop.HasAttribute("max"))
                 {
-                    float min = float.Parse(drop.GetAttribute("min"));
-                    float max = float.Parse(drop.GetAttribute("max"));
+                    float min = float.Parse(drop.GetAttribute("min"), System.Globalization.CultureInfo.InvariantCulture);
+                    float max = float.Parse(drop.GetAttribute("max"), System.Globalization.CultureInfo.InvariantCulture);
                     float val = Random.Range(grade - 0.1f, grade + 0.1f);
                     float num = Mathf.Lerp(min, max, val);
                     string desc;

@@ -33,7 +33,7 @@ public class AlralioAppTool
 			for (int i = 0; i < vaiw.Length; i++) {
 				string s = vaiw [i].Trim ();
 				try {
-					float f = float.Parse (s);
+					float f = float.Parse (s, System.Globalization.CultureInfo.InvariantCulture);
 					adsInterstitialWeight [i] = f;
 				} catch (Exception ) {
 				}
@@ -47,7 +47,7 @@ public class AlralioAppTool
 			for (int i = 0; i < varvw.Length; i++) {
 				string s = varvw [i].Trim ();
 				try {
-					float f = float.Parse (s);
+					float f = float.Parse (s, System.Globalization.CultureInfo.InvariantCulture);
 					adsRewardedVideoWeight [i] = f;
 				} catch (Exception) {
 

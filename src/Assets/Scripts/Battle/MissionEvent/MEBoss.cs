@@ -29,8 +29,8 @@ class MEBoss : MissionEvent
 		infoBoss.star = mission.star;
 		count = int.Parse (ss [2]);
 		genInAll = ss [3] == "yes";
-		interval = float.Parse (ss [4]);
-		delay = float.Parse (ss [5]);
+		interval = float.Parse (ss [4], System.Globalization.CultureInfo.InvariantCulture);
+		delay = float.Parse (ss [5], System.Globalization.CultureInfo.InvariantCulture);
 		maxWave = int.Parse (ss [6]);
 		if (ss.Length >= 8 && ss [7] == "no") {
 			showMsg = false;

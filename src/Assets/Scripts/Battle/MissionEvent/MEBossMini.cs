@@ -39,8 +39,8 @@ class MEBossMini : MissionEvent
 			genInAll = false;
 			this.genChl = int.Parse (ss [3]);
 		}
-		interval = float.Parse (ss [4]);
-		delay = float.Parse (ss [5]);
+		interval = float.Parse (ss [4], System.Globalization.CultureInfo.InvariantCulture);
+		delay = float.Parse (ss [5], System.Globalization.CultureInfo.InvariantCulture);
 		maxWave = int.Parse (ss [6]);
 		if (ss.Length >= 8 && ss [7] == "no") {
 			waitNoBoss = false;

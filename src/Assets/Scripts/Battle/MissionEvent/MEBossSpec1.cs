@@ -27,8 +27,8 @@ class MEBossSpec1 : MissionEvent
 		this.level = mission.level;
 		this.star = mission.star;
 		var ss = paramStr.Split (',');
-		interval = float.Parse (ss [1]);
-		delay = float.Parse (ss [2]);
+		interval = float.Parse (ss [1], System.Globalization.CultureInfo.InvariantCulture);
+		delay = float.Parse (ss [2], System.Globalization.CultureInfo.InvariantCulture);
 		maxWave = int.Parse (ss [3]);
 		hard = ss [4] == "yes";
 

@@ -16,9 +16,9 @@ class MEMyMerchant : MissionEvent
 	{
 		var ss = paramStr.Split (',');
 		_mission = mission;
-		genPosY = float.Parse (ss [1]);
-		interval = float.Parse (ss [2]);
-		delay = float.Parse (ss [3]);
+		genPosY = float.Parse (ss [1], System.Globalization.CultureInfo.InvariantCulture);
+		interval = float.Parse (ss [2], System.Globalization.CultureInfo.InvariantCulture);
+		delay = float.Parse (ss [3], System.Globalization.CultureInfo.InvariantCulture);
 		maxWave = int.Parse (ss [4]);
 
 		VS2BattleMain.instance.StartCoroutine (GenMerchant ());

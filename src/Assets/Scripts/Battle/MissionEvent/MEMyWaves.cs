@@ -39,8 +39,8 @@ class MEMyWaves : MissionEvent
 			this.genChl = int.Parse (ss [5]);
 		}
 
-		interval = float.Parse (ss [6]);
-		delay = float.Parse (ss [7]);
+		interval = float.Parse (ss [6], System.Globalization.CultureInfo.InvariantCulture);
+		delay = float.Parse (ss [7], System.Globalization.CultureInfo.InvariantCulture);
 		maxWave = int.Parse (ss [8]);
 		if (ss.Length >= 10 && ss [9] == "no") {
 			showMsg = false;

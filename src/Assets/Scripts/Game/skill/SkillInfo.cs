@@ -117,7 +117,7 @@ public struct SkillInfo
 
             if (attr.Value != string.Empty && Regex.IsMatch(attr.Value, @"^[+-]?\d*[.]?\d*$") == true)
             {
-                 float value = float.Parse(attr.Value);
+                 float value = float.Parse(attr.Value, System.Globalization.CultureInfo.InvariantCulture);
                 float levelUp = VSUtils.ReadAttrFloat(skillLevelUpAddNode, attr.Name, 0);
                 float starUp = VSUtils.ReadAttrFloat(skillStarUpAddNode, attr.Name, 0);
                  float totalValue = value + (level - 1) * levelUp + star * starUp;

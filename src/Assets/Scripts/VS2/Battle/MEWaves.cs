@@ -41,8 +41,8 @@ class MEWaves : MissionEvent
             genInAll = false;
             genChl = int.Parse(arr[5]);
         }
-        interval = float.Parse(arr[6]);
-        delay = float.Parse(arr[7]);
+        interval = float.Parse(arr[6], System.Globalization.CultureInfo.InvariantCulture);
+        delay = float.Parse(arr[7], System.Globalization.CultureInfo.InvariantCulture);
         maxWave = int.Parse(arr[8]);
         if(arr.Length >= 10 && arr[9] == "no")
         {
