@@ -71,7 +71,7 @@ static class Program
 				}
 				else if (words[0] == "release" && words.Length > 1 && Enum.TryParse<KeyCode>(words[1], true, out var held)) Input.Release(held);
 				else if (words[0] == "mouse" && words.Length > 2) Input.mousePosition = Point(words, 1);
-				else if (words[0] == "axis" && words.Length > 2) DalveTor.CrossPlatformInputManager.SetAxis(words[1], Mathf.Clamp(float.Parse(words[2], CultureInfo.InvariantCulture), -1f, 1f));
+				else if (words[0] == "axis" && words.Length > 2) UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.SetAxis(words[1], Mathf.Clamp(float.Parse(words[2], CultureInfo.InvariantCulture), -1f, 1f));
 				else Console.WriteLine("[player] commands: call <Script>.<Method> [args] [on <path>] [at <x> <y>] | click <x> <y> [<button>] | press <key> [<seconds>] | release <key> | mouse <x> <y> | axis <name> <value> | look [<word>] | wait <seconds> | quit");
 			}
 		}

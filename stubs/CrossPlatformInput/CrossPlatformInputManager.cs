@@ -1,10 +1,10 @@
-// Stand-in for the Standard Assets CrossPlatformInput package's CrossPlatformInputManager, in the namespace that
-// Scene/Common/Scripts/BattlePlayerCtrl.cs imports for it (DalveTor). There is no input device here: a virtual stick's
+// Stand-in for the Standard Assets CrossPlatformInput package's CrossPlatformInputManager, in its namespace
+// UnityStandardAssets.CrossPlatformInput. There is no input device here: a virtual stick's
 // axis is what the host last set for that name, and 0 until then.
 // Written from the game's callers, not from the package's source.
 using System.Collections.Generic;
 
-namespace DalveTor
+namespace UnityStandardAssets.CrossPlatformInput
 {
 	public static class CrossPlatformInputManager
 	{

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DalveTor;
+using UnityStandardAssets.CrossPlatformInput;
 
 public class BattlePlayerCtrl : MonoBehaviour
 {
