@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Component, Behaviour, MonoBehaviour, coroutines and Invoke, and how a
 // component is added (RequireComponent, the scene's wiring of empty serialized fields) or copied by Instantiate.
-// Written from the game's callers and PLAN.md, not from the engine's code.
+// Written from the game's callers, not from the engine's code.
 using System;
 using System.Collections;
 using System.Collections.Generic;
