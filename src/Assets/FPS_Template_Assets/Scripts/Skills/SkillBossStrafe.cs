@@ -46,9 +46,9 @@ public class SkillBossStrafe : Skill
         {
             float dA = 90f / Mathf.Max(attackCount - 1, 1);
             float startAngle = VSUtils.DirToAngle(firePoints[i].up);
-            for (int ioo = 0; ioo < attackCount; ioo++)
+            for (int shot = 0; shot < attackCount; shot++)
             {
-                int j = ioo;
+                int j = shot;
                 if (dir < 0)
                 {
                     j = attackCount - j - 1;
@@ -59,7 +59,7 @@ public class SkillBossStrafe : Skill
                 }
                 float curAngle = startAngle - 45f + dA * j;
 
-                VS2BattleMain.instance.StartCoroutine(_FireOne(duration / Mathf.Max(attackCount - 1, 1) * ioo, firePoints[i], j, VSUtils.AngleToDir(curAngle)));
+                VS2BattleMain.instance.StartCoroutine(_FireOne(duration / Mathf.Max(attackCount - 1, 1) * shot, firePoints[i], j, VSUtils.AngleToDir(curAngle)));
             }
         }
 
