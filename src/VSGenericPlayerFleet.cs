@@ -31,8 +31,7 @@ internal class VSGenericPlayerFleet
 		{
 			for (int i = 0; i < VSWorldData.playerFleet.unitInfos.Count; i++)
 			{
-				bool flag = i >= VSGenericPlayerFleet.units.Count;
-				if (flag || VSWorldData.playerFleet.unitInfos[i].name != VSGenericPlayerFleet.units[i].unitName)
+				if (i >= VSGenericPlayerFleet.units.Count || VSWorldData.playerFleet.unitInfos[i].name != VSGenericPlayerFleet.units[i].unitName)
 				{
 					VSPlayerUnitInfo vsplayerUnitInfo = VSWorldData.playerFleet.unitInfos[i];
 					SimpleUnit simpleUnit = UnitManager.CreateSimpleUnitNoReg(true, vsplayerUnitInfo.name, vsplayerUnitInfo.level, vsplayerUnitInfo.star, faction);
@@ -50,8 +49,7 @@ internal class VSGenericPlayerFleet
 		{
 			for (int j = 0; j < VSWorldData.playerFleet.turrets.Count; j++)
 			{
-				bool flag2 = j >= VSGenericPlayerFleet.turrets.Count;
-				if (flag2 || VSWorldData.playerFleet.turrets[j] != VSGenericPlayerFleet.turrets[j].unitName)
+				if (j >= VSGenericPlayerFleet.turrets.Count || VSWorldData.playerFleet.turrets[j] != VSGenericPlayerFleet.turrets[j].unitName)
 				{
 					string unitName = VSWorldData.playerFleet.turrets[j];
 					SimpleUnit simpleUnit3 = UnitManager.CreateSimpleUnitNoReg(true, unitName, VSWorldData.playerFleet.baseInfo.level + VSWorldData.driver.GetLevelUpValue(unitName), VSWorldData.playerFleet.baseInfo.star, faction);
@@ -69,8 +67,7 @@ internal class VSGenericPlayerFleet
 		{
 			for (int k = 0; k < VSWorldData.playerFleet.skills.Count; k++)
 			{
-				bool flag3 = k >= VSGenericPlayerFleet.skills.Count;
-				if (flag3 || VSWorldData.playerFleet.skills[k] != VSGenericPlayerFleet.skills[k])
+				if (k >= VSGenericPlayerFleet.skills.Count || VSWorldData.playerFleet.skills[k] != VSGenericPlayerFleet.skills[k])
 				{
 					VSGenericPlayerFleet.skills.Insert(k, VSWorldData.playerFleet.skills[k]);
 				}
