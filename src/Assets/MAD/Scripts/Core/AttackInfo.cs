@@ -345,18 +345,18 @@ public class AttackInfo
 
 	public static int DamageOnDefence(int damageTake, AttackInfo info, int defence, DefenceType type)
 	{
-		float num = (float)damageTake;
+		float damage = damageTake;
 		if (AttackInfo.IsAnti(info.damageType, type))
 		{
-			num *= VSGobal.GetAntiDamageFactor();
+			damage *= VSGobal.GetAntiDamageFactor();
 		}
-		float num2 = 60f;
-		float num3 = (float)defence - info.defencePenetration;
-		if (num3 < 0f)
+		float halfDamageDefence = 60f;
+		float defenceLeft = defence - info.defencePenetration;
+		if (defenceLeft < 0f)
 		{
-			num3 = 0f;
+			defenceLeft = 0f;
 		}
-		return (int)Mathf.Ceil(num * (1f - num3 / (num2 + num3)));
+		return (int)Mathf.Ceil(damage * (1f - defenceLeft / (halfDamageDefence + defenceLeft)));
 	}
 
 	public static int DamageOnArmor(int damageTake, AttackInfo info, int curArmor, int maxArmor, out int armorConsume)
@@ -371,21 +371,20 @@ public class AttackInfo
 			armorConsume = maxArmor;
 			return damageTake;
 		}
-		float num = 2f;
-		float num2 = (1f - info.armorPenetration * 0.01f) * (float)curArmor;
-		int num3 = 0;
+		float damagePerArmor = 2f;
+		float armorBlock = (1f - info.armorPenetration * 0.01f) * curArmor;
+		int damagePassed = 0;
 		armorConsume = 0;
-		if (num2 >= (float)damageTake)
+		if (armorBlock >= damageTake)
 		{
-			num3 = 0;
+			damagePassed = 0;
 		}
 		else
 		{
-			num3 = damageTake - (int)num2;
-			int num4 = (int)Mathf.Ceil((float)num3 / num);
-			armorConsume = num4;
+			damagePassed = damageTake - (int)armorBlock;
+			armorConsume = (int)Mathf.Ceil(damagePassed / damagePerArmor);
 		}
-		return num3;
+		return damagePassed;
 	}
 
 	public static int CalcDamageValue(AttackInfo info, bool isBack, out bool crit)
@@ -562,9 +561,9 @@ public class AttackInfo
 
 	public void AttackOnWithNoHitEffect(TargetPick pick, Vector3 attackDir, Unit fromUnit)
 	{
-		bool flag;
-		int num2;
-		int num = 0;
+		bool crit;
+		int damage;
+		int damageThroughShield = 0;
 		if (fromUnit != null)
 		{
 			fromUnit.buffList.OnAttackOn(pick);
@@ -580,9 +579,9 @@ public class AttackInfo
 		}
 		if (pick.shield != null && pick.shield.IsWork())
 		{
-			num2 = this.GetAttackDamage(ref pick, false, out flag);
-			num = pick.shield.TakeDamage(num2, this, flag, pick.point, fromUnit);
-			if (num <= 0)
+			damage = this.GetAttackDamage(ref pick, false, out crit);
+			damageThroughShield = pick.shield.TakeDamage(damage, this, crit, pick.point, fromUnit);
+			if (damageThroughShield <= 0)
 			{
 				return;
 			}
@@ -594,27 +593,27 @@ public class AttackInfo
 		if (pick.unit != null)
 		{
 			bool isBack = AttackInfo.IsAttackBack(attackDir, pick.unit);
-			if (num > 0)
+			if (damageThroughShield > 0)
 			{
-				num2 = num;
-				flag = false;
+				damage = damageThroughShield;
+				crit = false;
 			}
 			else
 			{
-				num2 = this.GetAttackDamage(ref pick, isBack, out flag);
+				damage = this.GetAttackDamage(ref pick, isBack, out crit);
 			}
-			if (num2 > 0)
+			if (damage > 0)
 			{
-				pick.unit.TakeDamage(num2, this, flag, pick.point, fromUnit);
+				pick.unit.TakeDamage(damage, this, crit, pick.point, fromUnit);
 			}
 		}
 	}
 
 	public void AttackOn(TargetPick pick, Vector3 attackDir, Unit fromUnit, string hitEffectName, Color effectColor, Style effectStyle)
 	{
-		bool flag;
-		int num2;
-		int num = 0;
+		bool crit;
+		int damage;
+		int damageThroughShield = 0;
 		if (fromUnit != null)
 		{
 			fromUnit.buffList.OnAttackOn(pick);
@@ -630,10 +629,10 @@ public class AttackInfo
 		}
 		if (pick.shield != null && pick.shield.IsWork())
 		{
-			num2 = this.GetAttackDamage(ref pick, false, out flag);
-			num = pick.shield.TakeDamage(num2, this, flag, pick.point, fromUnit);
+			damage = this.GetAttackDamage(ref pick, false, out crit);
+			damageThroughShield = pick.shield.TakeDamage(damage, this, crit, pick.point, fromUnit);
 			EffectManager.CreateHitEffect(hitEffectName, effectColor, effectStyle, pick.point, pick.GetOwnUnit().GetTransform());
-			if (num <= 0)
+			if (damageThroughShield <= 0)
 			{
 				return;
 			}
@@ -645,18 +644,18 @@ public class AttackInfo
 		if (pick.unit != null)
 		{
 			bool isBack = AttackInfo.IsAttackBack(attackDir, pick.unit);
-			if (num > 0)
+			if (damageThroughShield > 0)
 			{
-				num2 = num;
-				flag = false;
+				damage = damageThroughShield;
+				crit = false;
 			}
 			else
 			{
-				num2 = this.GetAttackDamage(ref pick, isBack, out flag);
+				damage = this.GetAttackDamage(ref pick, isBack, out crit);
 			}
-			if (num2 > 0)
+			if (damage > 0)
 			{
-				pick.unit.TakeDamage(num2, this, flag, pick.point, fromUnit);
+				pick.unit.TakeDamage(damage, this, crit, pick.point, fromUnit);
 			}
 			EffectManager.CreateHitEffect(hitEffectName, effectColor, effectStyle, pick.point, pick.GetOwnUnit().GetTransform());
 		}
