@@ -62,13 +62,14 @@ public class WorldSectorCtrl {
                 }
             }
             if (factionValues.Count > 1) {
+                inBattle = true;
                 if (_IsPlayerIn()) {
                     shouldChangeState = true;
                 } else {
                     SimulateBattleUpdate();
                 }
             } else {
-                inBattle = true;
+                inBattle = false;
             }
         }
         return shouldChangeState;
