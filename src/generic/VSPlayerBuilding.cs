@@ -111,7 +111,7 @@ class VSPlayerBuilding
 		if (doc != null)
 		{
 			XmlElement root = doc.SelectSingleNode("/SimpleUnit/Info") as XmlElement;
-			duration = 0.0f;
+			duration = VSUtils.ReadAttrFloat(root, "buildTime", 5.0f);
 			buildPoint = VSUnitConfigDefine.Get(unitInfo.name).buildPoint;
 		}
 		else

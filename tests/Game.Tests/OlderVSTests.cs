@@ -37,8 +37,10 @@ public class OlderVSTests
 		Assert.Empty(battle.chlUnits[0][1]);
 		battle.ui.buttonPlayer0Ways[1].OnClick();
 		battle.ui.buildPanlePlayer0.btnUnit[0].OnClick();
-		EngineLoop.RunFor(0.2f);
-		var unit = battle.chlUnits[0][1].First.Value.unit;
+		EngineLoop.RunFor(1f);
+		Assert.Empty(battle.chlUnits[0][1]);   // built in its build time, not at once
+		EngineLoop.RunFor(4.2f);
+		var unit = Assert.Single(battle.chlUnits[0][1]).unit;
 		Assert.Equal(VSWorldData.playerFleet.inUse[0], unit.unitName);
 		Assert.Equal(VSConst.battleVSmoveChannelPosX[1], unit.position.x);
 		Assert.DoesNotContain(GameWorld.Errors, e => e.Contains("VSBattleUI"));   // its hp bars read this battle's bases
