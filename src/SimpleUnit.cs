@@ -8,6 +8,7 @@ public class SimpleUnit : Unit
 {
     GameObject m_mySmoke;                           //Trailing effect
     GameObject m_hullDamage;                        //Heat effect
+    Unit m_Summoner;                                //The unit that summoned it, whose drivers it takes
 
     Vector2 orignScale = Vector2.one;                  //Scale before teleport
 
@@ -20,6 +21,7 @@ public class SimpleUnit : Unit
         level = levelIn;
         faction = f;
         this.playerId = playerId;
+        m_Summoner = isSummoner ? summoner : null;
 
         gameObject.layer = LayerManager.GetLayer(faction).unitLayer;
 
@@ -178,7 +180,7 @@ public class SimpleUnit : Unit
         if (playerId == 0)
         {
             p.charList.AddFromTech(this);
-            p.charList.AddFromDriver(this);
+            p.charList.AddFromDriver(m_Summoner != null ? m_Summoner : this);
         }
 
         if (shield)
@@ -441,6 +443,18 @@ public class SimpleUnit : Unit
             transform.localScale = orignScale;
         }
         inTelport = false;
+    }
+
+    //Unit Reinitialize for the player, level and star of its new use, and the unit that summoned it
+    public void Reinit(int playerIdIn, int levelIn, int starIn, Unit summoner = null)
+    {
+        Part p = GetComponent<Part>();
+        playerId = playerIdIn;
+        level = p.level = levelIn;
+        p.star = starIn;
+        m_Summoner = summoner;
+        Recalc();
+        Reinit();
     }
 
     //Unit Reinitialize

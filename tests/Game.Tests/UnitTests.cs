@@ -65,4 +65,21 @@ public class UnitTests
 		Assert.Equal(hp + (int)Attr(Data(unitBase.unitName), "MainFrame/LevelUpAdd", "hp"), unitBase.hp);
 		Assert.All(VSGenericPlayerFleet.turrets, t => Assert.Equal(level + 1, t.GetComponent<Part>().level));
 	}
+
+	[Fact]
+	public void AUnitFreedInBattleAndMadeAgainFromThePoolTakesItsNewPlayerLevelAndStar()
+	{
+		GameWorld.Battle(1);
+		var unit = UnitManager.CreateSimpleUnit(1, "Human_Medic", 1, 0, 1);
+		var doc = Data("Human_Medic");
+		var part = unit.GetComponent<Part>();
+		unit.Free();
+		EngineLoop.RunFor(3.5f);   // the battle puts it back in the pool
+		Assert.Same(unit, UnitManager.CreateSimpleUnit(0, "Human_Medic", 3, 2, 1));
+		Assert.Equal((0, 3, 3, 2, Grown(doc, "MainFrame", "hp", 3, 2)), (unit.playerId, unit.level, part.level, part.star, unit.hp));
+		unit.Free();
+		EngineLoop.RunFor(3.5f);
+		Assert.Same(unit, UnitManager.CreateSimpleUnitSummoned(0, "Human_Medic", 2, 1, 1, VS2BattleMain.instance.unitBase[0]));
+		Assert.Equal((2, 1, Grown(doc, "MainFrame", "hp", 2, 1)), (unit.level, part.star, unit.hp));
+	}
 }

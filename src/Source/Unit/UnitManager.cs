@@ -238,7 +238,7 @@ public class UnitManager
 		}
 		else
 		{
-			su.Reinit();
+			su.Reinit(playerId, level, star);
 		}
 
 		_Reg(su);
@@ -257,7 +257,7 @@ public class UnitManager
 		}
 		else
 		{
-			su.Reinit();
+			su.Reinit(playerId, level, star, summoner);
 		}
 		
 		_Reg(su);
