@@ -109,6 +109,7 @@ public class PlayerUnit : CustomUnit
     public override void Update()
     {
         base.Update();
+        if (Common.pause) return;
 
         m_SkillOverload.OnUpdate();
         if (curFluxPersistenceTotal + curFluxCoolable > fluxCapacity)
